@@ -173,23 +173,3 @@ public class GetDoropNormalItem : MonoBehaviour {
 	}
 }
 
-public class DropItemDataList{
-	private int id = 0;
-	private int par = 0;
-	public DropItemDataList(int ID,int Par){
-		id = ID;
-		par = Par;
-	}
-	
-	public int ID{
-		get{
-			return id;
-		}
-	}
-	
-	public int Par{
-		get{
-			return par;
-		}
-	}
-}

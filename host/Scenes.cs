@@ -1,0 +1,160 @@
+// The scene tables: what each scene holds that no inspector field reaches, the objects that start
+// inactive, tags, array lengths per Type.field, and the few values the code reads from the scene.
+// Everything else is a blank placeholder made by the engine stand-in.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+
+public static class Scenes
+{
+    static readonly object Inactive = EngineLoop.Inactive, Absent = EngineLoop.Absent, Present = EngineLoop.Present, Prefab = EngineLoop.Prefab;
+
+    /// <summary>Array lengths and values shared by every scene.</summary>
+    static readonly Dictionary<string, object> Common = new Dictionary<string, object>
+    {
+        ["SettingManerger.seanChangeEff"] = 2, ["SettingManerger.skybox"] = 3, ["SettingManerger.light"] = 3,
+        ["SettingManerger.NPCObj"] = 4, ["SettingManerger.enemyDeadPos"] = 4, ["SettingManerger.hitEff"] = 6,
+        ["SettingManerger.itemPos"] = 3, ["SettingManerger.itemRotate"] = 3,
+        ["SettingManerger.rarertyColor"] = 6, ["SettingManerger.rarertyBGColor"] = 6, ["SettingManerger.ButtonColor"] = 2,
+        ["SettingManerger.ButtonTextColor"] = 2, ["SettingManerger.arrartColor"] = 2,
+        ["SettingManerger.reartyText"] = new[] { "普通", "优良", "稀有", "史诗", "传说", "神话" },
+        ["SettingManerger.reartyItemNameText"] = new[] { "", "优良的", "稀有的", "史诗的", "传说的", "神话的" },
+        ["Atlas.sprite"] = 41,
+        ["SoundController.audioSoce"] = 50, ["SoundController.BGM"] = 4, ["SoundController.buttonSprite"] = 2,
+        ["YesNoButtonControoler.textObj"] = 2, ["YesNoButtonControoler.characterText"] = 2, ["YesNoButtonControoler.buttonLabel"] = 2,
+        ["BattleControoler.animeControoler"] = 4, ["BattleControoler.rageSkillEff"] = 8, ["BattleControoler.torejyarObj"] = Prefab,
+        ["BattleControoler.torejyarPos"] = 2,
+        ["BattleActionControoler.NPCAnime"] = 4, ["BattleActionControoler.stageIcon"] = 4,
+        ["BattleActionControoler.rankColor"] = 4, ["BattleActionControoler.targetColor"] = 3, ["BattleView.tmpHP"] = 2,
+        ["ButtonContooler.torajyarObjOpenVec"] = 2, ["ItemIcon.pickColor"] = 2,
+        ["BattleView.HPtext"] = 2, ["BattleView.HPBar"] = 4, ["BattleView.RageBar"] = 2, ["BattleView.battleViewText"] = 4,
+        ["BattleView.gurdGuide"] = 4, ["BattleView.bloodLabel"] = 2, ["BattleView.gametext"] = 4, ["BattleView.characterText"] = 2,
+        ["BattleView.dangerColor"] = 2,
+        ["ButtonContooler.choiceButton"] = 4,
+        ["itemWindowControoler.itemPlate"] = 3, ["itemWindowControoler.instancePlate"] = Prefab,
+        ["ItemPlate.itemIconFlame"] = 2, ["ItemPlate.koukaNum"] = 11, ["ItemPlate.koukaTextObj"] = 4, ["ItemPlate.upDownObj"] = 3,
+        ["ItemPlate.rageSkillText"] = 3, ["ItemPlate.protectioButtonSprite"] = 2,
+        ["ItemIcon.iconFrame"] = 2,
+        ["PoolManerger.poolObj1"] = -5, ["PoolManerger.poolObj2"] = -5, ["PoolManerger.poolObj3"] = -5,
+        ["PoolManerger.poolObj4"] = -5, ["PoolManerger.poolObj5"] = -5, ["PoolManerger.poolObj6"] = -5,
+        ["PoolManerger.instanceObj1"] = Prefab, ["PoolManerger.instanceObj2"] = Prefab, ["PoolManerger.instanceObj3"] = Prefab,
+        ["PoolManerger.instanceObj4"] = Prefab, ["PoolManerger.instanceObj5"] = Prefab, ["PoolManerger.instanceObj6"] = Prefab,
+        ["TyutorealControoler.tyutorealHand"] = 8, ["TyutorealControoler.textWindow"] = Inactive,
+        ["TalkControoler.textWindow"] = Inactive,
+        ["ShowStatsu.statsuText"] = 5, ["ShowStatsu.battleStatsuText"] = 6, ["ShowStatsu.qpuipeText"] = 3,
+        ["ShowStatsu.patkIcon"] = 3, ["ShowStatsu.parkFlam"] = 3,
+        ["StatsuBuildWindow.beforeStatsuText"] = 5, ["StatsuBuildWindow.afterStatsuText"] = 5, ["StatsuBuildWindow.battleStatsuText"] = 6,
+        ["StatsuBuildWindow.levelText"] = 2, ["StatsuBuildWindow.plassButton"] = 5, ["StatsuBuildWindow.muinusButton"] = 5,
+        ["ParkGatyaWindow.text"] = 3, ["ParkGatyaWindow.iconSprite"] = 3, ["ParkGatyaWindow.bar"] = 5,
+        ["ParkPlate.iconSprite"] = 3, ["ParkPlate.text"] = 3, ["RankerBoardPlate.text"] = 3,
+        ["SettingWindow.buttonText"] = 7, ["SettingWindow.buttonFlame"] = 7,
+        ["SpecialItemPlate.text"] = 3, ["AdMoviewWindow.spItemPlate"] = 4,
+        ["DevelopItemPlate.text"] = 3, ["DeveropConrooler.itemNameLabel"] = 5, ["DeveropConrooler.developPlate"] = 5,
+        ["HelpControoler.titleLabel"] = 10,
+        ["HomeControoler.bage"] = 2, ["HomeControoler.bageText"] = 2, ["HomeControoler.cameraPos"] = 7,
+        ["MapControoler.mapButton"] = 5, ["MapControoler.targetKillMark"] = 15,
+        ["OpningControoler.audioClip"] = 3, ["OpningControoler.stastuText"] = 7, ["OpningControoler.playerObj"] = 6,
+        ["OpningControoler.sujyouText"] = 2,
+    };
+
+    /// <summary>Builds the named scene.</summary>
+    public static void Build(string name)
+    {
+        foreach (var e in Common) EngineLoop.Scene[e.Key] = e.Value;
+        switch (name)
+        {
+            case "Home": Home(); break;
+            case "Opning": Opning(); break;
+            case "Battle": Battle(); break;
+        }
+    }
+
+    /// <summary>Puts a label inside its window, so it shows only while the window is open.</summary>
+    static void Inside(Component label, GameObject window)
+    {
+        label.transform.parent = window.transform;
+    }
+
+    /// <summary>Puts the listed game components in the scene, in order.</summary>
+    static void Hold(params Type[] types)
+    {
+        foreach (Type t in types) EngineLoop.SceneInstance(t);
+    }
+
+    static void Setting()
+    {
+        // The ads object carries the banner receiver from the start.
+        var ad = new GameObject("ADController");
+        ad.AddComponent<GoogleMobileAdBanner>();
+        ad.AddComponent<ADController>();
+        // The SettingManerger object is tagged Setting before anything asks for it.
+        var go = new GameObject("SettingManerger") { tag = "Setting" };
+        go.AddComponent<SettingManerger>();
+    }
+
+    static void Home()
+    {
+        var s = EngineLoop.Scene;
+        s["OpningControoler"] = Absent;
+        foreach (string w in new[] { "HomeControoler.parkDetealWindow", "HomeControoler.ParkWindowObj", "HomeControoler.loginBunasWindow",
+            "HomeControoler.MapObj", "HomeControoler.rankerBoarObj", "HomeControoler.menuButton", "HomeControoler.showAdMuviewButton",
+            "SettingManerger.SeanSelectWindow", "bugScpiot.debugWindow" })
+            s[w] = Inactive;
+        BgmPrefab();
+        Setting();
+        var home = (HomeControoler)EngineLoop.SceneInstance(typeof(HomeControoler));
+        // The map's controller sits on the map window; the camera carries its position and
+        // rotation tweens.
+        home.MapObj.AddComponent<MapControoler>();
+        home.meinCamera.AddComponent<DOTweenAnimation>();
+        home.meinCamera.AddComponent<DOTweenAnimation>();
+        Windows();
+        Hold(typeof(SoundController), typeof(LeaderBoardController), typeof(bugScpiot), typeof(ShearButtonScript),
+            typeof(ScreenShot), typeof(CameraRect));
+    }
+
+    /// <summary>The tutorial and talk labels sit in their windows (Home and Battle).</summary>
+    static void Windows()
+    {
+        var tutorial = (TyutorealControoler)EngineLoop.SceneInstance(typeof(TyutorealControoler));
+        Inside(tutorial.TextLabel, tutorial.textWindow);
+        var talk = (TalkControoler)EngineLoop.SceneInstance(typeof(TalkControoler));
+        Inside(talk.text, talk.textWindow);
+        Inside(talk.name, talk.textWindow);
+    }
+
+    static void Opning()
+    {
+        var s = EngineLoop.Scene;
+        s["*"] = Absent;
+        s["OpningControoler"] = Present;
+        s["YesNoButtonControoler"] = Inactive;
+        foreach (string w in new[] { "OpningControoler.bloackEff", "OpningControoler.playerStatsWindow", "OpningControoler.sujyouWindow",
+            "OpningControoler.endingWindow", "OpningControoler.PrefabObj" })
+            s[w] = Inactive;
+        Hold(typeof(OpningControoler), typeof(YesNoButtonControoler));
+    }
+
+    static void Battle()
+    {
+        var s = EngineLoop.Scene;
+        s["HomeControoler"] = Absent;
+        s["OpningControoler"] = Absent;
+        s["SettingManerger.NPCObj"] = -4;
+        BgmPrefab();
+        Setting();
+        Windows();
+        Hold(typeof(SoundController), typeof(BattleControoler), typeof(ShearButtonScript), typeof(ScreenShot), typeof(CameraRect));
+    }
+
+    /// <summary>The music prefab carries its tag, an AudioSource and AudioDontDestroy.</summary>
+    static void BgmPrefab()
+    {
+        GameObject bgm = EngineLoop.NewPrefab("instanceBGMObj");
+        bgm.tag = "BGMObj";
+        bgm.AddComponent<AudioSource>();
+        bgm.AddComponent<AudioDontDestroy>();
+        EngineLoop.Scene["SoundController.instanceBGMObj"] = bgm;
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for Stan's Assets' GoogleMobileAd and its banner receiver. No ad service is here: it
+// records Init and interstitials, and the banner keeps its visibility.
+using UnityEngine;
+
+public static class GoogleMobileAd
+{
+    public static bool IsInited { get; private set; }
+    public static int interstitials;
+    public static void Init() { IsInited = true; }
+    public static void StartInterstitialAd()
+    {
+        interstitials++;
+        Debug.Output("[ad] interstitial");
+    }
+}
+
+/// <summary>Receives ADController's SendMessage("ShowBanner") and ("HideBanner").</summary>
+public class GoogleMobileAdBanner : MonoBehaviour
+{
+    public bool visible;
+    void ShowBanner() { visible = true; }
+    void HideBanner() { visible = false; }
+}
