@@ -9,6 +9,8 @@ public class SceneTests
         var shown = Play.Start("wait 3", "show");
         Assert.Contains("[scene] Opning", shown);
         Assert.Contains("OpningControoler/TextLabel: 那一天\\n\\n一个村庄消失了", shown);
+        Play.Then("wait 10");
+        Play.NoException();
     }
 
     [Fact]
