@@ -134,6 +134,9 @@ public static class Scenes
             "OpningControoler.endingWindow", "OpningControoler.PrefabObj" })
             s[w] = Inactive;
         Hold(typeof(OpningControoler), typeof(YesNoButtonControoler));
+        var opning = (OpningControoler)EngineLoop.SceneInstance(typeof(OpningControoler));
+        foreach (var label in opning.stastuText) Inside(label, opning.playerStatsWindow);
+        foreach (var label in opning.sujyouText) Inside(label, opning.sujyouWindow);
     }
 
     static void Battle()

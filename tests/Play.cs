@@ -15,14 +15,40 @@ static class Play
     /// every line printed.</summary>
     public static List<string> Start(params string[] commands)
     {
-        foreach (Type t in typeof(GlobalParam).Assembly.GetTypes())
-            if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
+        ResetStatics();
         lines.Clear();
         UnityEngine.Debug.Output = lines.Add;
         string save = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         GameHost.Start(save, 1);
         Then(commands);
         return lines.ToList();
+    }
+
+    static Dictionary<System.Reflection.FieldInfo, object> firstValues;
+
+    /// <summary>Puts every static field of the game back to the value it had before the first test.</summary>
+    static void ResetStatics()
+    {
+        if (firstValues == null)
+        {
+            firstValues = new Dictionary<System.Reflection.FieldInfo, object>();
+            foreach (Type t in typeof(GlobalParam).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                    if (!f.IsLiteral && !f.IsInitOnly) firstValues[f] = Copy(f.GetValue(null));
+        }
+        foreach (var e in firstValues) e.Key.SetValue(null, Copy(e.Value));
+    }
+
+    static object Copy(object v)
+    {
+        if (v is Array a) return a.Clone();
+        if (v is System.Collections.IList list && v.GetType().IsGenericType)
+        {
+            var copy = (System.Collections.IList)Activator.CreateInstance(v.GetType());
+            foreach (object o in list) copy.Add(o);
+            return copy;
+        }
+        return v;
     }
 
     /// <summary>Types more commands; returns the lines printed for them.</summary>
