@@ -92,7 +92,16 @@ public static class GameHost
     static void Call(string target, string rest)
     {
         int dot = target.IndexOf('.');
-        Type type = dot < 0 ? null : game.GetTypes().FirstOrDefault(t => t.Name == target.Substring(0, dot));
+        string typeName = dot < 0 ? "" : target.Substring(0, dot);
+        // Type#N picks the Nth active instance where the scene holds several (plates, icons).
+        int nth = 0;
+        int hash = typeName.IndexOf('#');
+        if (hash >= 0)
+        {
+            nth = int.Parse(typeName.Substring(hash + 1));
+            typeName = typeName.Substring(0, hash);
+        }
+        Type type = game.GetTypes().FirstOrDefault(t => t.Name == typeName);
         if (type == null) { Debug.Output("unknown command: " + target); return; }
         string[] args = rest.Length == 0 ? new string[0] : rest.Split(' ');
         MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
@@ -101,7 +110,7 @@ public static class GameHost
         object instance = null;
         if (!m.IsStatic)
         {
-            instance = EngineLoop.ActiveComponents(type).FirstOrDefault();
+            instance = EngineLoop.ActiveComponents(type).Skip(nth).FirstOrDefault();
             if (instance == null) { Debug.Output("no active " + type.Name); return; }
         }
         object[] values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();

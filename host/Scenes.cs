@@ -3,8 +3,10 @@
 // Everything else is a blank placeholder made by the engine stand-in.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using DG.Tweening;
+using UnityEngine.UI;
 
 public static class Scenes
 {
@@ -20,9 +22,9 @@ public static class Scenes
         ["SettingManerger.ButtonTextColor"] = 2, ["SettingManerger.arrartColor"] = 2,
         ["SettingManerger.reartyText"] = new[] { "普通", "优良", "稀有", "史诗", "传说", "神话" },
         ["SettingManerger.reartyItemNameText"] = new[] { "", "优良的", "稀有的", "史诗的", "传说的", "神话的" },
-        ["Atlas.sprite"] = 41,
+        ["Atlas.sprite"] = 60,
         ["SoundController.audioSoce"] = 50, ["SoundController.BGM"] = 4, ["SoundController.buttonSprite"] = 2,
-        ["YesNoButtonControoler.textObj"] = 2, ["YesNoButtonControoler.characterText"] = 2, ["YesNoButtonControoler.buttonLabel"] = 2,
+        ["YesNoButtonControoler"] = Inactive, ["YesNoButtonControoler.textObj"] = 2, ["YesNoButtonControoler.characterText"] = 2, ["YesNoButtonControoler.buttonLabel"] = 2,
         ["BattleControoler.animeControoler"] = 4, ["BattleControoler.rageSkillEff"] = 8, ["BattleControoler.torejyarObj"] = Prefab,
         ["BattleControoler.torejyarPos"] = 2,
         ["BattleActionControoler.NPCAnime"] = 4, ["BattleActionControoler.stageIcon"] = 4,
@@ -47,11 +49,12 @@ public static class Scenes
         ["StatsuBuildWindow.beforeStatsuText"] = 5, ["StatsuBuildWindow.afterStatsuText"] = 5, ["StatsuBuildWindow.battleStatsuText"] = 6,
         ["StatsuBuildWindow.levelText"] = 2, ["StatsuBuildWindow.plassButton"] = 5, ["StatsuBuildWindow.muinusButton"] = 5,
         ["ParkGatyaWindow.text"] = 3, ["ParkGatyaWindow.iconSprite"] = 3, ["ParkGatyaWindow.bar"] = 5,
+        ["ScrollerController.m_cellPrefab"] = Prefab, ["RankerBoard.m_cellPrefab"] = Prefab,
         ["ParkPlate.iconSprite"] = 3, ["ParkPlate.text"] = 3, ["RankerBoardPlate.text"] = 3,
         ["SettingWindow.buttonText"] = 7, ["SettingWindow.buttonFlame"] = 7,
         ["SpecialItemPlate.text"] = 3, ["AdMoviewWindow.spItemPlate"] = 4,
         ["DevelopItemPlate.text"] = 3, ["DeveropConrooler.itemNameLabel"] = 5, ["DeveropConrooler.developPlate"] = 5,
-        ["HelpControoler.titleLabel"] = 10,
+        ["HelpControoler.titleLabel"] = 10, ["LeaderBoardController.leaderboardID"] = "extra_dungeon",
         ["HomeControoler.bage"] = 2, ["HomeControoler.bageText"] = 2, ["HomeControoler.cameraPos"] = 7,
         ["MapControoler.mapButton"] = 5, ["MapControoler.targetKillMark"] = 15,
         ["OpningControoler.audioClip"] = 3, ["OpningControoler.stastuText"] = 7, ["OpningControoler.playerObj"] = 6,
@@ -76,6 +79,23 @@ public static class Scenes
         label.transform.parent = window.transform;
     }
 
+    /// <summary>Puts every other object of the owner inside its window.</summary>
+    static void AllInside(Component owner, GameObject window)
+    {
+        foreach (Transform child in owner.transform)
+            if (child != window.transform) child.parent = window.transform;
+    }
+
+    /// <summary>A button drawn as its own image with a tinted child image, which the code reads as
+    /// [0] and [1] of GetComponentsInChildren&lt;Image&gt;.</summary>
+    static void TwoImages(Component button)
+    {
+        button.gameObject.AddComponent<Image>();
+        var child = new GameObject("image");
+        child.transform.parent = button.transform;
+        child.AddComponent<Image>();
+    }
+
     /// <summary>Puts the listed game components in the scene, in order.</summary>
     static void Hold(params Type[] types)
     {
@@ -98,17 +118,44 @@ public static class Scenes
         var s = EngineLoop.Scene;
         s["OpningControoler"] = Absent;
         foreach (string w in new[] { "HomeControoler.parkDetealWindow", "HomeControoler.ParkWindowObj", "HomeControoler.loginBunasWindow",
-            "HomeControoler.MapObj", "HomeControoler.rankerBoarObj", "HomeControoler.menuButton", "HomeControoler.showAdMuviewButton",
-            "SettingManerger.SeanSelectWindow", "bugScpiot.debugWindow" })
+            "HomeControoler.MapObj", "HomeControoler.rankerBoarObj", "HomeControoler.showAdMuviewButton", "HomeControoler.rankingButton",
+            "HomeControoler.bage0", "HomeControoler.bage1", "SettingManerger.SeanSelectWindow", "MapControoler.seanSelectWindow",
+            "bugScpiot.debugWindow", "BattleView.charaTextObj", "BattleView.arrartWindow", "ParkGatyaWindow.window",
+            "StatsuBuildWindow.stastuWindow", "HelpControoler.textWindow", "DeveropConrooler.developDetealWindow" })
             s[w] = Inactive;
+        // Windows that the code opens by activating the component's own object.
+        foreach (Type t in new[] { typeof(ScialWindow), typeof(ShowStatsu), typeof(ParkGatyaWindow), typeof(DeveropConrooler),
+            typeof(HelpControoler), typeof(SettingWindow), typeof(itemWindowControoler), typeof(AdMoviewWindow), typeof(StatsuBuildWindow) })
+            s[t.Name] = Inactive;
         BgmPrefab();
         Setting();
         var home = (HomeControoler)EngineLoop.SceneInstance(typeof(HomeControoler));
-        // The map's controller sits on the map window; the camera carries its position and
-        // rotation tweens.
+        // The map's controller sits on the map window; the perk list and the bandit board sit in
+        // theirs; the camera carries its position and rotation tweens.
         home.MapObj.AddComponent<MapControoler>();
+        Inside(home.parkWindow, home.ParkWindowObj);
+        Inside(home.parkWindow.scrollerController, home.ParkWindowObj);
+        Inside(home.rankerBoard, home.rankerBoarObj);
         home.meinCamera.AddComponent<DOTweenAnimation>();
         home.meinCamera.AddComponent<DOTweenAnimation>();
+        for (int i = 0; i < 2; i++) Inside(home.bageText[i], home.bage[i]);
+        var view = (BattleView)EngineLoop.SceneInstance(typeof(BattleView));
+        foreach (var label in view.characterText) Inside(label, view.charaTextObj);
+        var training = (StatsuBuildWindow)EngineLoop.SceneInstance(typeof(StatsuBuildWindow));
+        foreach (var button in training.plassButton.Concat(training.muinusButton).Append(training.doButton)) TwoImages(button);
+        AllInside(training, training.stastuWindow);
+        var gatya = (ParkGatyaWindow)EngineLoop.SceneInstance(typeof(ParkGatyaWindow));
+        AllInside(gatya, gatya.window);
+        TwoImages(((DeveropConrooler)EngineLoop.SceneInstance(typeof(DeveropConrooler))).button);
+        // The help topics are buttons in the list window; a topic's page has its own window.
+        var help = (HelpControoler)EngineLoop.SceneInstance(typeof(HelpControoler));
+        for (int i = 0; i < help.titleLabel.Length; i++)
+        {
+            Inside(help.titleLabel[i], help.helpListWindow);
+            help.titleLabel[i].gameObject.AddComponent<HelpButton>().helpID = i;
+        }
+        foreach (Component part in new Component[] { help.TitleLabel, help.TextLabel, help.nextButton.transform, help.backButton.transform })
+            Inside(part, help.textWindow);
         Windows();
         Hold(typeof(SoundController), typeof(LeaderBoardController), typeof(bugScpiot), typeof(ShearButtonScript),
             typeof(ScreenShot), typeof(CameraRect));
@@ -118,10 +165,22 @@ public static class Scenes
     static void Windows()
     {
         var tutorial = (TyutorealControoler)EngineLoop.SceneInstance(typeof(TyutorealControoler));
-        Inside(tutorial.TextLabel, tutorial.textWindow);
+        AllInside(tutorial, tutorial.textWindow);
         var talk = (TalkControoler)EngineLoop.SceneInstance(typeof(TalkControoler));
-        Inside(talk.text, talk.textWindow);
-        Inside(talk.name, talk.textWindow);
+        AllInside(talk, talk.textWindow);
+        YesNo();
+        var buttons = (ButtonContooler)EngineLoop.SceneInstance(typeof(ButtonContooler));
+        foreach (var button in buttons.choiceButton) Inside(button, buttons.buttonObj);
+    }
+
+    /// <summary>The dialog's plain text sits in textObj[0]; the character's text box textObj[1]
+    /// stands beside the dialog, so it stays up when the dialog closes.</summary>
+    static void YesNo()
+    {
+        var yesNo = (YesNoButtonControoler)EngineLoop.SceneInstance(typeof(YesNoButtonControoler));
+        Inside(yesNo.text, yesNo.textObj[0]);
+        yesNo.textObj[1].transform.parent = null;
+        foreach (var label in yesNo.characterText) Inside(label, yesNo.textObj[1]);
     }
 
     static void Opning()
@@ -129,11 +188,11 @@ public static class Scenes
         var s = EngineLoop.Scene;
         s["*"] = Absent;
         s["OpningControoler"] = Present;
-        s["YesNoButtonControoler"] = Inactive;
         foreach (string w in new[] { "OpningControoler.bloackEff", "OpningControoler.playerStatsWindow", "OpningControoler.sujyouWindow",
             "OpningControoler.endingWindow", "OpningControoler.PrefabObj" })
             s[w] = Inactive;
         Hold(typeof(OpningControoler), typeof(YesNoButtonControoler));
+        YesNo();
         var opning = (OpningControoler)EngineLoop.SceneInstance(typeof(OpningControoler));
         foreach (var label in opning.stastuText) Inside(label, opning.playerStatsWindow);
         foreach (var label in opning.sujyouText) Inside(label, opning.sujyouWindow);

@@ -69,10 +69,10 @@ public class HomeControoler : MonoBehaviour {
 								int dellCount = GlobalParam.maxHaveItemNum / 2;
 								for (int i = 0; i < dellCount; i++) {
 
-										// The upper bound grows with "DevelopPower3". It is
-										// exclusive, so indices run from 0 to the current bag size
-										// minus 1.
-										int rand = Random.Range (0, GlobalParam.defaltHaveItemNum + PlayerPrefs.GetInt ("DevelopPower3") * ItemData.DeveropItemDatas [3, 8]);
+										// The upper bound grows with the bag device "DevelopPower33".
+										// It is exclusive, so indices run from 0 to the current bag
+										// size minus 1.
+										int rand = Random.Range (0, GlobalParam.defaltHaveItemNum + PlayerPrefs.GetInt ("DevelopPower33") * ItemData.DeveropItemDatas [33, 8]);
 
 										// Slots equipped by unit 0 are never deleted.
 										if (PlayerPrefs.HasKey ("ItemData" + rand) && PlayerPrefs.GetInt ("UnitItem0_0") != rand && PlayerPrefs.GetInt ("UnitItem0_1") != rand && PlayerPrefs.GetInt ("UnitItem0_2") != rand) {					

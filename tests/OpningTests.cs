@@ -47,7 +47,7 @@ public class OpningTests
     public void NoClosesTheDialogAndYesStartsTheGameInHome()
     {
         Play.Start("wait 1", "OpningControoler.SkipButton", "wait 2.1", "OpningControoler.DisideButton");
-        Assert.Contains("YesNoButtonControoler/text: 要开始游戏吗？", Play.Then("show"));
+        Assert.Contains("YesNoButtonControoler/textObj0/text: 要开始游戏吗？", Play.Then("show"));
         Assert.DoesNotContain(Play.Then("YesNoButtonControoler.Button2", "show"), l => l.StartsWith("YesNoButtonControoler"));
         Assert.False(PlayerPrefs.HasKey("GameDataInstance"));
         var shown = Play.Then("OpningControoler.DisideButton", "YesNoButtonControoler.Button1", "wait 2.9");

@@ -157,7 +157,7 @@ namespace UnityEngine
                         if (!(v is int n)) continue;
                         var arr = Array.CreateInstance(ft.GetElementType(), Math.Abs(n));
                         for (int i = 0; i < n; i++)
-                            arr.SetValue(Blank(c, ft.GetElementType(), f.Name + i, Scene.TryGetValue(key + i, out object e) ? e : null), i);
+                            arr.SetValue(Blank(c, ft.GetElementType(), f.Name + i, Scene.TryGetValue(key + i, out object e) ? e : null, true), i);
                         f.SetValue(c, arr);
                     }
                     else if (v is Object given && ft.IsInstanceOfType(given)) f.SetValue(c, given);
@@ -173,9 +173,11 @@ namespace UnityEngine
                 }
         }
 
-        static Object Blank(Component owner, Type t, string name, object v)
+        static Object Blank(Component owner, Type t, string name, object v, bool element = false)
         {
-            if (typeof(MonoBehaviour).IsAssignableFrom(t) && IsGameType(t)) return IsAbsent(t) ? null : SceneInstance(t);
+            // A single field of a game type is the scene's instance; an array element or a prefab
+            // is an object of its own.
+            if (typeof(MonoBehaviour).IsAssignableFrom(t) && IsGameType(t) && !element && v != Prefab) return IsAbsent(t) ? null : SceneInstance(t);
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 var go = new GameObject(name, v == Prefab ? null : owner.transform, v != Inactive) { asset = v == Prefab };
