@@ -71,6 +71,19 @@ static class Play
         Then("wait 2");
     }
 
+    /// <summary>Enters Home again through the language button, as a player reloads it.</summary>
+    public static List<string> ReloadHome()
+    {
+        return Then("HomeControoler.OpenSettingWindow", "SettingWindow.JapaneseButton", "wait 1.2");
+    }
+
+    /// <summary>From Home, a perk drawn with a ticket the login bonus gave (training menu).</summary>
+    public static void DrawPerk()
+    {
+        Then("HomeControoler.OpenStatsuBuildWindow", "wait 1", "ButtonContooler.Button 2", "YesNoButtonControoler.Button1",
+            "wait 3", "HomeControoler.CloseGatyaWindow", "YesNoButtonControoler.Button2", "wait 1", "ButtonContooler.Button 3", "wait 1.5");
+    }
+
     public static void NoException()
     {
         Assert.DoesNotContain(lines, l => l.StartsWith("Exception"));
