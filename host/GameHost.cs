@@ -110,7 +110,8 @@ public static class GameHost
         object instance = null;
         if (!m.IsStatic)
         {
-            instance = EngineLoop.ActiveComponents(type).Skip(nth).FirstOrDefault();
+            // A button may call a component whose own object is closed (a window's controller).
+            instance = EngineLoop.ActiveComponents(type).Skip(nth).FirstOrDefault() ?? EngineLoop.SceneComponents(type).Skip(nth).FirstOrDefault();
             if (instance == null) { Debug.Output("no active " + type.Name); return; }
         }
         object[] values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();

@@ -34,7 +34,7 @@ public static class Scenes
         ["BattleView.gurdGuide"] = 4, ["BattleView.bloodLabel"] = 2, ["BattleView.gametext"] = 4, ["BattleView.characterText"] = 2,
         ["BattleView.dangerColor"] = 2,
         ["ButtonContooler.choiceButton"] = 4,
-        ["itemWindowControoler.itemPlate"] = 3, ["itemWindowControoler.instancePlate"] = Prefab,
+        ["itemWindowControoler.itemPlate"] = 3, ["itemWindowControoler.instancePlate"] = Prefab, ["itemWindowControoler.pickIcon"] = Absent,
         ["ItemPlate.itemIconFlame"] = 2, ["ItemPlate.koukaNum"] = 11, ["ItemPlate.koukaTextObj"] = 4, ["ItemPlate.upDownObj"] = 3,
         ["ItemPlate.rageSkillText"] = 3, ["ItemPlate.protectioButtonSprite"] = 2,
         ["ItemIcon.iconFrame"] = 2,
@@ -146,7 +146,14 @@ public static class Scenes
         AllInside(training, training.stastuWindow);
         var gatya = (ParkGatyaWindow)EngineLoop.SceneInstance(typeof(ParkGatyaWindow));
         AllInside(gatya, gatya.window);
-        TwoImages(((DeveropConrooler)EngineLoop.SceneInstance(typeof(DeveropConrooler))).button);
+        // The device list is the controller's object; the details window stands beside it.
+        var develop = (DeveropConrooler)EngineLoop.SceneInstance(typeof(DeveropConrooler));
+        TwoImages(develop.button);
+        develop.developDetealWindow.transform.parent = null;
+        foreach (Component part in develop.itemNameLabel.Concat(new Component[] { develop.textLabel, develop.button, develop.buttonText, develop.checkBoxObj.transform }))
+            Inside(part, develop.developDetealWindow);
+        int[] devices = { 0, 11, 22, 33, 44 };
+        for (int i = 0; i < devices.Length; i++) develop.developPlate[i].AddComponent<DevelopItemPlate>().posIndex = devices[i];
         // The help topics are buttons in the list window; a topic's page has its own window.
         var help = (HelpControoler)EngineLoop.SceneInstance(typeof(HelpControoler));
         for (int i = 0; i < help.titleLabel.Length; i++)

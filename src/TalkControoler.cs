@@ -251,6 +251,10 @@ public class TalkControoler : MonoBehaviour {
     }
 
     public void SeelInfoText() {
+        // The notice shows in the talk window for as long as a single line does.
+        textWindow.SetActive(true);
+        CancelInvoke("HideText");
+        Invoke("HideText",3);
         // A missing key reads as 0 and shows the first notice. Any value outside 0 to 4 leaves the
         // text unchanged.
         switch (PlayerPrefs.GetInt("PriceLateStietion")) {

@@ -24,7 +24,7 @@ namespace UnityEngine
 
         /// <summary>Scene table of the scene being built, filled by the host: "Type.field" gives an
         /// array length (int) or a plain value; Inactive makes the field's object start inactive and
-        /// Prefab makes it an asset outside the scene. "Type" alone with Inactive makes that type's
+        /// Prefab makes it an asset outside the scene, Absent leaves it unset. "Type" alone with Inactive makes that type's
         /// scene instance start inactive, with Absent leaves its fields null; "*" with Absent makes
         /// every game type absent that is not listed.</summary>
         public static readonly Dictionary<string, object> Scene = new Dictionary<string, object>();
@@ -150,6 +150,7 @@ namespace UnityEngine
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     string key = s.Name + "." + f.Name;
                     Scene.TryGetValue(key, out object v);
+                    if (v == Absent) continue;
                     Type ft = f.FieldType;
                     if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                     {
@@ -382,6 +383,13 @@ namespace UnityEngine
         {
             return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToList())
                 .Where(c => t.IsInstanceOfType(c) && !c.destroyed && (!(c is Behaviour b) || b.enabledFlag));
+        }
+
+        /// <summary>The components of type t in the scene, active or not (prefabs left out).</summary>
+        public static IEnumerable<Component> SceneComponents(Type t)
+        {
+            return objects.Where(g => !g.asset && !g.transform.root.gameObject.asset).SelectMany(g => g.components.ToList())
+                .Where(c => t.IsInstanceOfType(c) && !c.destroyed);
         }
 
         /// <summary>The object's name with those of its parents, as Parent/Child.</summary>
