@@ -24,7 +24,7 @@ public static class Scenes
         ["SettingManerger.reartyItemNameText"] = new[] { "", "优良的", "稀有的", "史诗的", "传说的", "神话的" },
         ["Atlas.sprite"] = 60,
         ["SoundController.audioSoce"] = 50, ["SoundController.BGM"] = 4, ["SoundController.buttonSprite"] = 2,
-        ["YesNoButtonControoler"] = Inactive, ["YesNoButtonControoler.textObj"] = 2, ["YesNoButtonControoler.characterText"] = 2, ["YesNoButtonControoler.buttonLabel"] = 2,
+        ["YesNoButtonControoler"] = Inactive, ["itemWindowControoler"] = Inactive, ["AdMoviewWindow"] = Inactive, ["YesNoButtonControoler.textObj"] = 2, ["YesNoButtonControoler.characterText"] = 2, ["YesNoButtonControoler.buttonLabel"] = 2,
         ["BattleControoler.animeControoler"] = 4, ["BattleControoler.rageSkillEff"] = 8, ["BattleControoler.torejyarObj"] = Prefab,
         ["BattleControoler.torejyarPos"] = 2,
         ["BattleActionControoler.NPCAnime"] = 4, ["BattleActionControoler.stageIcon"] = 4,
@@ -32,7 +32,7 @@ public static class Scenes
         ["ButtonContooler.torajyarObjOpenVec"] = 2, ["ItemIcon.pickColor"] = 2,
         ["BattleView.HPtext"] = 2, ["BattleView.HPBar"] = 4, ["BattleView.RageBar"] = 2, ["BattleView.battleViewText"] = 4,
         ["BattleView.gurdGuide"] = 4, ["BattleView.bloodLabel"] = 2, ["BattleView.gametext"] = 4, ["BattleView.characterText"] = 2,
-        ["BattleView.dangerColor"] = 2,
+        ["BattleView.dangerColor"] = 2, ["BattleView.textPlateColor"] = 4, ["BattleView.damageTextColor"] = 2,
         ["ButtonContooler.choiceButton"] = 4,
         ["itemWindowControoler.itemPlate"] = 3, ["itemWindowControoler.instancePlate"] = Prefab, ["itemWindowControoler.pickIcon"] = Absent,
         ["ItemPlate.itemIconFlame"] = 2, ["ItemPlate.koukaNum"] = 11, ["ItemPlate.koukaTextObj"] = 4, ["ItemPlate.upDownObj"] = 3,
@@ -125,7 +125,7 @@ public static class Scenes
             s[w] = Inactive;
         // Windows that the code opens by activating the component's own object.
         foreach (Type t in new[] { typeof(ScialWindow), typeof(ShowStatsu), typeof(ParkGatyaWindow), typeof(DeveropConrooler),
-            typeof(HelpControoler), typeof(SettingWindow), typeof(itemWindowControoler), typeof(AdMoviewWindow), typeof(StatsuBuildWindow) })
+            typeof(HelpControoler), typeof(SettingWindow), typeof(StatsuBuildWindow) })
             s[t.Name] = Inactive;
         BgmPrefab();
         Setting();
@@ -211,8 +211,29 @@ public static class Scenes
         s["HomeControoler"] = Absent;
         s["OpningControoler"] = Absent;
         s["SettingManerger.NPCObj"] = -4;
+        foreach (string w in new[] { "BattleView.arrartWindow", "BattleView.charaTextObj", "BattleView.textPlate", "BattleView.hitTextPlate",
+            "BattleView.rankText", "BattleView.hitText", "BattleView.criticalEff", "BattleView.bloodEff", "BattleView.healEff", "BattleView.healText",
+            "BattleView.bossAppearRangeObj", "BattleView.NPCName", "BattleView.PlayerName", "BattleActionControoler.targetObj",
+            "SettingManerger.DoRageButton", "SettingManerger.effect", "SettingManerger.gemGetText", "ButtonContooler.battleTweetButton" })
+            s[w] = Inactive;
+        foreach (string w in new[] { "BattleView.gurdGuide", "BattleView.bloodLabel", "BattleView.gametext", "BattleActionControoler.stageIcon",
+            "SettingManerger.light" })
+            for (int i = 0; i < 4; i++) s[w + i] = Inactive;
         BgmPrefab();
         Setting();
+        var view = (BattleView)EngineLoop.SceneInstance(typeof(BattleView));
+        Inside(view.rankText, view.textPlate.gameObject);
+        Inside(view.battleViewText[0], view.textPlate.gameObject);
+        Inside(view.hitText, view.hitTextPlate.gameObject);
+        Inside(view.dungeonClearLabel, view.bossAppearRangeObj);
+        var action = (BattleActionControoler)EngineLoop.SceneInstance(typeof(BattleActionControoler));
+        foreach (Component part in new Component[] { action.targetSprite, action.playerTargetSprite, action.playerTargetMask.transform })
+            Inside(part, action.targetObj);
+        foreach (var label in view.characterText) Inside(label, view.charaTextObj);
+        // Each pool prefab carries its pool number.
+        var pool = (PoolManerger)EngineLoop.SceneInstance(typeof(PoolManerger));
+        GameObject[] prefabs = { pool.instanceObj1, pool.instanceObj2, pool.instanceObj3, pool.instanceObj4, pool.instanceObj5, pool.instanceObj6 };
+        for (int i = 0; i < prefabs.Length; i++) prefabs[i].AddComponent<PoolObjDell>().poolObjID = i + 1;
         Windows();
         Hold(typeof(SoundController), typeof(BattleControoler), typeof(ShearButtonScript), typeof(ScreenShot), typeof(CameraRect));
     }

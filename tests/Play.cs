@@ -84,6 +84,17 @@ static class Play
             "wait 3", "HomeControoler.CloseGatyaWindow", "YesNoButtonControoler.Button2", "wait 1", "ButtonContooler.Button 3", "wait 1.5");
     }
 
+    /// <summary>From Home with every battle tutorial seen, into the first battle of a mission.</summary>
+    public static List<string> ToBattle(int area = 0, int dungeon = 0)
+    {
+        ToHome();
+        PlayerPrefs.SetString("GetLoginBunasTime", DateTime.Now.Ticks.ToString());
+        for (int n = 2; n <= 5; n++) PlayerPrefs.SetInt("TrainingTyutorealFlg" + n, 1);
+        ReloadHome();
+        return Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.SelectSeanButton " + area, "MapControoler.MapButton " + dungeon,
+            "YesNoButtonControoler.Button1", "wait 1.2");
+    }
+
     public static void NoException()
     {
         Assert.DoesNotContain(lines, l => l.StartsWith("Exception"));
