@@ -32,7 +32,7 @@ public static class Scenes
         ["ButtonContooler.torajyarObjOpenVec"] = 2, ["ItemIcon.pickColor"] = 2,
         ["BattleView.HPtext"] = 2, ["BattleView.HPBar"] = 4, ["BattleView.RageBar"] = 2, ["BattleView.battleViewText"] = 4,
         ["BattleView.gurdGuide"] = 4, ["BattleView.bloodLabel"] = 2, ["BattleView.gametext"] = 4, ["BattleView.characterText"] = 2,
-        ["BattleView.dangerColor"] = 2, ["BattleView.textPlateColor"] = 4, ["BattleView.damageTextColor"] = 2,
+        ["BattleView.dangerColor"] = 2, ["BattleView.textPlateColor"] = 8, ["BattleView.damageTextColor"] = 2,
         ["ButtonContooler.choiceButton"] = 4,
         ["itemWindowControoler.itemPlate"] = 3, ["itemWindowControoler.instancePlate"] = Prefab, ["itemWindowControoler.pickIcon"] = Absent,
         ["ItemPlate.itemIconFlame"] = 2, ["ItemPlate.koukaNum"] = 11, ["ItemPlate.koukaTextObj"] = 4, ["ItemPlate.upDownObj"] = 3,
@@ -104,10 +104,10 @@ public static class Scenes
 
     static void Setting()
     {
-        // The ads object carries the banner receiver from the start.
+        // The ads object carries the banner receiver.
         var ad = new GameObject("ADController");
         ad.AddComponent<GoogleMobileAdBanner>();
-        ad.AddComponent<ADController>();
+        EngineLoop.Scene["ADController"] = ad;
         // The SettingManerger object is tagged Setting before anything asks for it.
         var go = new GameObject("SettingManerger") { tag = "Setting" };
         go.AddComponent<SettingManerger>();

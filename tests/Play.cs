@@ -85,11 +85,24 @@ static class Play
     }
 
     /// <summary>From Home with every battle tutorial seen, into the first battle of a mission.</summary>
-    public static List<string> ToBattle(int area = 0, int dungeon = 0)
+    /// <summary>A charm with abilities, for the sub slot: pairs of (ability id, value).</summary>
+    public static string Charm(params int[] abilities)
+    {
+        int[] record = { 160, 0, 0, 1, 0, 1, -1, -1, -1, -1, -1, -1, 0, 0, -1, 0, -1 };
+        for (int i = 0; i < abilities.Length; i++) record[6 + i] = abilities[i];
+        return string.Join(":", record) + ":";
+    }
+
+    public static List<string> ToBattle(int area = 0, int dungeon = 0, string charm = null)
     {
         ToHome();
         PlayerPrefs.SetString("GetLoginBunasTime", DateTime.Now.Ticks.ToString());
         for (int n = 2; n <= 5; n++) PlayerPrefs.SetInt("TrainingTyutorealFlg" + n, 1);
+        if (charm != null)
+        {
+            PlayerPrefs.SetString("ItemData0", charm);
+            PlayerPrefs.SetInt("UnitItem0_2", 0);
+        }
         ReloadHome();
         return Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.SelectSeanButton " + area, "MapControoler.MapButton " + dungeon,
             "YesNoButtonControoler.Button1", "wait 1.2");

@@ -25,7 +25,7 @@ namespace UnityEngine
         /// <summary>Scene table of the scene being built, filled by the host: "Type.field" gives an
         /// array length (int) or a plain value; Inactive makes the field's object start inactive and
         /// Prefab makes it an asset outside the scene, Absent leaves it unset. "Type" alone with Inactive makes that type's
-        /// scene instance start inactive, with Absent leaves its fields null; "*" with Absent makes
+        /// scene instance start inactive, with Absent leaves its fields null, with a GameObject puts it on that object; "*" with Absent makes
         /// every game type absent that is not listed.</summary>
         public static readonly Dictionary<string, object> Scene = new Dictionary<string, object>();
         public static readonly object Inactive = new object(), Absent = new object(), Present = new object(), Prefab = new object();
@@ -205,6 +205,8 @@ namespace UnityEngine
         {
             if (sceneInstances.TryGetValue(t, out MonoBehaviour m) && m) return m;
             m = objects.Where(g => !g.destroyed).SelectMany(g => g.components).FirstOrDefault(c => c.GetType() == t && !c.destroyed) as MonoBehaviour;
+            if (m == null && Scene.TryGetValue(t.Name, out object home) && home is GameObject holder)
+                m = (MonoBehaviour)holder.AddComponent(t);
             if (m == null)
             {
                 var go = new GameObject(t.Name, null, !(Scene.TryGetValue(t.Name, out object v) && v == Inactive));
@@ -370,7 +372,8 @@ namespace UnityEngine
         /// <summary>Forgets every object and timer; for a fresh start of the host in tests.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in objects.ToList()) g.destroyed = true;
+            // As on quitting, every object is disabled (OnDisable) and destroyed.
+            foreach (GameObject g in objects.Where(g => g.transform.parentT == null).ToList()) DestroyNow(g);
             objects.Clear(); invokes.Clear(); routines.Clear(); destroys.Clear(); sceneInstances.Clear();
             pendingLevel = null;
             Scene.Clear();
