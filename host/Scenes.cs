@@ -32,7 +32,7 @@ public static class Scenes
         ["ButtonContooler.torajyarObjOpenVec"] = 2, ["ItemIcon.pickColor"] = 2,
         ["BattleView.HPtext"] = 2, ["BattleView.HPBar"] = 4, ["BattleView.RageBar"] = 2, ["BattleView.battleViewText"] = 4,
         ["BattleView.gurdGuide"] = 4, ["BattleView.bloodLabel"] = 2, ["BattleView.gametext"] = 4, ["BattleView.characterText"] = 2,
-        ["BattleView.dangerColor"] = 2, ["BattleView.textPlateColor"] = 8, ["BattleView.damageTextColor"] = 2,
+        ["BattleView.dangerColor"] = 3, ["BattleView.textPlateColor"] = 8, ["BattleView.damageTextColor"] = 4,
         ["ButtonContooler.choiceButton"] = 4,
         ["itemWindowControoler.itemPlate"] = 3, ["itemWindowControoler.instancePlate"] = Prefab, ["itemWindowControoler.pickIcon"] = Absent,
         ["ItemPlate.itemIconFlame"] = 2, ["ItemPlate.koukaNum"] = 11, ["ItemPlate.koukaTextObj"] = 4, ["ItemPlate.upDownObj"] = 3,
@@ -164,8 +164,9 @@ public static class Scenes
         foreach (Component part in new Component[] { help.TitleLabel, help.TextLabel, help.nextButton.transform, help.backButton.transform })
             Inside(part, help.textWindow);
         Windows();
-        Hold(typeof(SoundController), typeof(LeaderBoardController), typeof(bugScpiot), typeof(ShearButtonScript),
-            typeof(ScreenShot), typeof(CameraRect));
+        // The share button is in the black-market window.
+        Share(((AdMoviewWindow)EngineLoop.SceneInstance(typeof(AdMoviewWindow))).shearButton);
+        Hold(typeof(SoundController), typeof(LeaderBoardController), typeof(bugScpiot), typeof(ScreenShot), typeof(CameraRect));
     }
 
     /// <summary>The tutorial and talk labels sit in their windows (Home and Battle).</summary>
@@ -230,12 +231,34 @@ public static class Scenes
         foreach (Component part in new Component[] { action.targetSprite, action.playerTargetSprite, action.playerTargetMask.transform })
             Inside(part, action.targetObj);
         foreach (var label in view.characterText) Inside(label, view.charaTextObj);
+        // The chest prefab is a box with its lid (the second MeshRenderer) and carries TorejyarBox.
+        var battle = (BattleControoler)EngineLoop.SceneInstance(typeof(BattleControoler));
+        battle.torejyarObj.AddComponent<MeshRenderer>();
+        var lid = new GameObject("lid");
+        lid.transform.parent = battle.torejyarObj.transform;
+        lid.AddComponent<MeshRenderer>();
+        battle.torejyarObj.AddComponent<TorejyarBox>();
         // Each pool prefab carries its pool number.
         var pool = (PoolManerger)EngineLoop.SceneInstance(typeof(PoolManerger));
         GameObject[] prefabs = { pool.instanceObj1, pool.instanceObj2, pool.instanceObj3, pool.instanceObj4, pool.instanceObj5, pool.instanceObj6 };
         for (int i = 0; i < prefabs.Length; i++) prefabs[i].AddComponent<PoolObjDell>().poolObjID = i + 1;
+        // The bleed labels pulse with their second tween.
+        foreach (GameObject label in view.bloodLabel)
+        {
+            label.AddComponent<DOTweenAnimation>();
+            label.AddComponent<DOTweenAnimation>();
+        }
+        // The game-over share is the tweet button of the choice panel.
+        Share(((ButtonContooler)EngineLoop.SceneInstance(typeof(ButtonContooler))).battleTweetButton);
         Windows();
-        Hold(typeof(SoundController), typeof(BattleControoler), typeof(ShearButtonScript), typeof(ScreenShot), typeof(CameraRect));
+        Hold(typeof(SoundController), typeof(BattleControoler), typeof(ScreenShot), typeof(CameraRect));
+    }
+
+    /// <summary>The share script sits on its button.</summary>
+    static void Share(GameObject button)
+    {
+        EngineLoop.Scene["ShearButtonScript.shearButton"] = button;
+        button.AddComponent<ShearButtonScript>();
     }
 
     /// <summary>The music prefab carries its tag, an AudioSource and AudioDontDestroy.</summary>

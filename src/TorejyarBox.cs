@@ -23,7 +23,7 @@ public class TorejyarBox : MonoBehaviour
 
         if (dellFlg)
         {
-            Invoke("DellTorejyar", 1.5f);
+            Invoke("DestroyBox", 1.5f);
         }
         else
         {

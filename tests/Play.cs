@@ -11,6 +11,9 @@ static class Play
 {
     static readonly List<string> lines = new List<string>();
 
+    /// <summary>The Random seed of the next Start.</summary>
+    public static int Seed = 1;
+
     /// <summary>Starts the game afresh (empty save, game statics back to their first values); returns
     /// every line printed.</summary>
     public static List<string> Start(params string[] commands)
@@ -19,7 +22,7 @@ static class Play
         lines.Clear();
         UnityEngine.Debug.Output = lines.Add;
         string save = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-        GameHost.Start(save, 1);
+        GameHost.Start(save, Seed);
         Then(commands);
         return lines.ToList();
     }
@@ -93,9 +96,19 @@ static class Play
         return string.Join(":", record) + ":";
     }
 
-    public static List<string> ToBattle(int area = 0, int dungeon = 0, string charm = null)
+    /// <summary>A weapon strong enough to end a fight in one hit.</summary>
+    public static readonly string Greatsword = "48:5000:0:11:0:1:-1:-1:-1:-1:-1:-1:0:0:12:0:1:";
+
+    /// <summary>From Home with every battle tutorial seen, into the first battle of a mission;
+    /// setup runs on the save first (gear, stats, bag).</summary>
+    public static List<string> ToBattle(string charm = null, string weapon = null, Action setup = null, int area = 0, int dungeon = 0)
     {
         ToHome();
+        if (weapon != null)
+        {
+            PlayerPrefs.SetString("ItemData1", weapon);
+            PlayerPrefs.SetInt("UnitItem0_0", 1);
+        }
         PlayerPrefs.SetString("GetLoginBunasTime", DateTime.Now.Ticks.ToString());
         for (int n = 2; n <= 5; n++) PlayerPrefs.SetInt("TrainingTyutorealFlg" + n, 1);
         if (charm != null)
@@ -103,9 +116,25 @@ static class Play
             PlayerPrefs.SetString("ItemData0", charm);
             PlayerPrefs.SetInt("UnitItem0_2", 0);
         }
+        setup?.Invoke();
         ReloadHome();
         return Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.SelectSeanButton " + area, "MapControoler.MapButton " + dungeon,
             "YesNoButtonControoler.Button1", "wait 1.2");
+    }
+
+    /// <summary>What the screen shows at that object path now (what show prints), or null.</summary>
+    public static string Shown(string path)
+    {
+        return EngineLoop.ActiveComponents(typeof(UnityEngine.UI.Text)).Cast<UnityEngine.UI.Text>()
+            .Where(t => !string.IsNullOrEmpty(t.text) && EngineLoop.PathOf(t.gameObject) == path)
+            .Select(t => t.text.Replace("\n", "\\n")).LastOrDefault();
+    }
+
+    /// <summary>Waits in steps of 0.1 s until the condition holds, at most the given seconds.</summary>
+    public static void Until(Func<bool> condition, float seconds = 15)
+    {
+        for (int i = 0; i < seconds * 10 && !condition(); i++) Then("wait 0.1");
+        Assert.True(condition(), "not reached within " + seconds + " s");
     }
 
     public static void NoException()
