@@ -248,13 +248,13 @@ public static class Scenes
             label.AddComponent<DOTweenAnimation>();
             label.AddComponent<DOTweenAnimation>();
         }
-        // The game-over share is the tweet button of the choice panel.
-        Share(((ButtonContooler)EngineLoop.SceneInstance(typeof(ButtonContooler))).battleTweetButton);
+        // The game-over share hides the tweet button of the choice panel while it runs.
+        EngineLoop.Scene["ShearButtonScript.shearButton"] = ((ButtonContooler)EngineLoop.SceneInstance(typeof(ButtonContooler))).battleTweetButton;
         Windows();
-        Hold(typeof(SoundController), typeof(BattleControoler), typeof(ScreenShot), typeof(CameraRect));
+        Hold(typeof(SoundController), typeof(BattleControoler), typeof(ShearButtonScript), typeof(ScreenShot), typeof(CameraRect));
     }
 
-    /// <summary>The share script sits on its button.</summary>
+    /// <summary>The Home share script sits on its button, which it hides when done.</summary>
     static void Share(GameObject button)
     {
         EngineLoop.Scene["ShearButtonScript.shearButton"] = button;
