@@ -26,7 +26,8 @@ public static class Scenes
         ["SoundController.audioSoce"] = 50, ["SoundController.BGM"] = 4, ["SoundController.buttonSprite"] = 2,
         ["YesNoButtonControoler"] = Inactive, ["itemWindowControoler"] = Inactive, ["AdMoviewWindow"] = Inactive, ["YesNoButtonControoler.textObj"] = 2, ["YesNoButtonControoler.characterText"] = 2, ["YesNoButtonControoler.buttonLabel"] = 2,
         ["BattleControoler.animeControoler"] = 4, ["BattleControoler.rageSkillEff"] = 8, ["BattleControoler.torejyarObj"] = Prefab,
-        ["BattleControoler.torejyarPos"] = 2,
+        ["BattleControoler.torejyarPos"] = 2, ["BattleView.healEff"] = Prefab,
+        ["BattleView.bloodEff"] = Prefab, ["BattleView.healText"] = Prefab,
         ["BattleActionControoler.NPCAnime"] = 4, ["BattleActionControoler.stageIcon"] = 4,
         ["BattleActionControoler.rankColor"] = 4, ["BattleActionControoler.targetColor"] = 3, ["BattleView.tmpHP"] = 2,
         ["ButtonContooler.torajyarObjOpenVec"] = 2, ["ItemIcon.pickColor"] = 2,
@@ -213,10 +214,11 @@ public static class Scenes
         s["OpningControoler"] = Absent;
         s["SettingManerger.NPCObj"] = -4;
         foreach (string w in new[] { "BattleView.arrartWindow", "BattleView.charaTextObj", "BattleView.textPlate", "BattleView.hitTextPlate",
-            "BattleView.rankText", "BattleView.hitText", "BattleView.criticalEff", "BattleView.bloodEff", "BattleView.healEff", "BattleView.healText",
+            "BattleView.rankText", "BattleView.hitText", "BattleView.criticalEff",
             "BattleView.bossAppearRangeObj", "BattleView.NPCName", "BattleView.PlayerName", "BattleActionControoler.targetObj",
             "SettingManerger.DoRageButton", "SettingManerger.effect", "SettingManerger.gemGetText", "ButtonContooler.battleTweetButton" })
             s[w] = Inactive;
+        for (int i = 0; i < 8; i++) s["BattleControoler.rageSkillEff" + i] = Prefab;
         foreach (string w in new[] { "BattleView.gurdGuide", "BattleView.bloodLabel", "BattleView.gametext", "BattleActionControoler.stageIcon",
             "SettingManerger.light" })
             for (int i = 0; i < 4; i++) s[w + i] = Inactive;
@@ -238,6 +240,23 @@ public static class Scenes
         lid.transform.parent = battle.torejyarObj.transform;
         lid.AddComponent<MeshRenderer>();
         battle.torejyarObj.AddComponent<TorejyarBox>();
+        // The rage effects turn, flash a light and run particles in real time; the heal effect
+        // loops its sparkle.
+        foreach (GameObject effect in battle.rageSkillEff)
+        {
+            effect.AddComponent<MagicArsenal.MagicRotation>().rotateVector = new Vector3(0, 90, 0);
+            var flash = new GameObject("light");
+            flash.transform.parent = effect.transform;
+            flash.AddComponent<Light>().intensity = 2;
+            flash.AddComponent<MagicArsenal.MagicLightFade>();
+            var particles = new GameObject("particles");
+            particles.transform.parent = effect.transform;
+            particles.AddComponent<ParticleSystem>();
+            particles.AddComponent<EffTimeScale>();
+        }
+        var sparkle = view.healEff.AddComponent<MagicArsenal.MagicLoopScript>();
+        sparkle.chosenEffect = EngineLoop.NewPrefab("sparkle");
+        sparkle.loopTimeLimit = 1f;
         // Each pool prefab carries its pool number.
         var pool = (PoolManerger)EngineLoop.SceneInstance(typeof(PoolManerger));
         GameObject[] prefabs = { pool.instanceObj1, pool.instanceObj2, pool.instanceObj3, pool.instanceObj4, pool.instanceObj5, pool.instanceObj6 };
