@@ -4,23 +4,15 @@ using Xunit;
 /// <summary>How a battle ends and what follows (J14-J30).</summary>
 public class BattleEndTests
 {
-    static string Text(List<string> shown, string path)
-    {
-        string line = shown.LastOrDefault(l => l.StartsWith(path + ": "));
-        return line?.Substring(path.Length + 2);
-    }
 
-    static string Choice(List<string> shown, int slot) { return Text(shown, "ButtonContooler/buttonObj/choiceButton" + slot); }
+    static string Choice(List<string> shown, int slot) { return Play.Text(shown, "ButtonContooler/buttonObj/choiceButton" + slot); }
 
     static readonly string NoFirstStrike = Play.Charm(34, 40);
 
     /// <summary>From the command panel: attack and tap as the ring enters the target.</summary>
     static List<string> Hit()
     {
-        Play.Then("ButtonContooler.Button 0", "wait 0.3");
-        var a = (BattleActionControoler)EngineLoop.SceneComponents(typeof(BattleActionControoler)).Single();
-        for (int i = 0; i < 60 && a.playerTargetSprite.transform.localScale.x > a.targetSprite.transform.localScale.x; i++) Play.Then("wait 0.0333");
-        Play.Then("tap");
+        Play.TapOnTarget();
         Play.Until(() => GlobalParam.nowStep == GlobalParam.STEP.BATTLEEND && Play.Shown("ButtonContooler/buttonObj/choiceButton0") != null);
         return Play.Then("show");
     }
@@ -51,7 +43,7 @@ public class BattleEndTests
         // Loot: tick all and take; the gold entry pays the opponent's gold.
         int gold = GlobalParam.NPCTmphaveGold;
         shown = Play.Then("ButtonContooler.Button 2", "show");
-        Assert.Equal("夺取\\n已打钩的道具", Text(shown, "itemWindowControoler/ItemGetButton"));
+        Assert.Equal("夺取\\n已打钩的道具", Play.Text(shown, "itemWindowControoler/ItemGetButton"));
         Play.Then("itemWindowControoler.AllItemCheck", "itemWindowControoler.ItemWindowActionButton");
         Assert.Equal(300 + gold, PlayerPrefs.GetInt("HaveGold"));
         Assert.True(GlobalParam.itemHaveNum > 2);
@@ -78,9 +70,7 @@ public class BattleEndTests
     {
         Play.ToBattle(charm: NoFirstStrike);
         Play.Then("ButtonContooler.Button 3", "wait 4");
-        GlobalParam.nowHP[0] = 1;
-        Play.Then("ButtonContooler.Button 0");
-        Play.Until(() => Play.Shown("BattleView/arrartWindow") == "失去了金币及部分道具…");
+        Play.LoseFight();
         var shown = Play.Then("show");
         Assert.False(GlobalParam.battleWinFlg);
         Assert.Equal(1, PlayerPrefs.GetInt("BattleLoseFlg"));
@@ -88,7 +78,7 @@ public class BattleEndTests
         Assert.Equal("观看广告视频\\n可以取回道具", Choice(shown, 3));
         shown = Play.Then("ButtonContooler.Button 3", "wait 2.5", "show");
         Assert.Equal(0, PlayerPrefs.GetInt("BattleLoseFlg"));
-        Assert.Equal("失去的金币和道具又飞回来了！", Text(shown, "BattleView/arrartWindow"));
+        Assert.Equal("失去的金币和道具又飞回来了！", Play.Text(shown, "BattleView/arrartWindow"));
     }
 
     [Fact]
@@ -96,9 +86,7 @@ public class BattleEndTests
     {
         Play.ToBattle(charm: NoFirstStrike);
         Play.Then("ButtonContooler.Button 3", "wait 4");
-        GlobalParam.nowHP[0] = 1;
-        Play.Then("ButtonContooler.Button 0");
-        Play.Until(() => Play.Shown("ButtonContooler/buttonObj/choiceButton0") == "返回王都");
+        Play.LoseFight();
         var shown = Play.Then("ShearButtonScript.ShearButton", "wait 1.5");
         Assert.Contains(shown, l => l.StartsWith("[CaptureScreenshot] "));
         Assert.Contains(shown, l => l.Contains("image.png: 正在游玩SHADOW OF ROGUE"));
@@ -112,9 +100,7 @@ public class BattleEndTests
         Play.ToBattle(charm: NoFirstStrike);
         PlayerPrefs.SetInt("HaveGold", 1000);
         Play.Then("ButtonContooler.Button 3", "wait 4");
-        GlobalParam.nowHP[0] = 1;
-        Play.Then("ButtonContooler.Button 0");
-        Play.Until(() => Play.Shown("ButtonContooler/buttonObj/choiceButton0") == "返回王都");
+        Play.LoseFight();
         Assert.Contains("[scene] Home", Play.Then("ButtonContooler.Button 0", "wait 1.2"));
         Assert.InRange(PlayerPrefs.GetInt("HaveGold"), 350, 840);
         Assert.Equal(0, PlayerPrefs.GetInt("BattleLoseFlg"));
@@ -127,13 +113,13 @@ public class BattleEndTests
         Play.ToBattle(charm: Play.Charm(34, 40, 17, 100));
         Play.Then("ButtonContooler.Button 3", "wait 4");
         var shown = Play.Then("ButtonContooler.Button 1", "show");
-        Assert.Equal("逃跑成功", Text(shown, "BattleView/arrartWindow"));
+        Assert.Equal("逃跑成功", Play.Text(shown, "BattleView/arrartWindow"));
         shown = Play.Then("wait 3", "show");
         Assert.Equal(("继续探索", "返回王都"), (Choice(shown, 0), Choice(shown, 3)));
         Play.ToBattle(charm: Play.Charm(34, 40, 17, -100));
         Play.Then("ButtonContooler.Button 3", "wait 4");
         int hp = GlobalParam.nowHP[0];
-        Assert.Equal("逃跑失败", Text(Play.Then("ButtonContooler.Button 1", "show"), "BattleView/arrartWindow"));
+        Assert.Equal("逃跑失败", Play.Text(Play.Then("ButtonContooler.Button 1", "show"), "BattleView/arrartWindow"));
         Play.Then("wait 4");
         Assert.True(GlobalParam.nowHP[0] < hp);
     }
@@ -145,7 +131,7 @@ public class BattleEndTests
         Play.Then("ButtonContooler.Button 3", "wait 4");
         GlobalParam.nowHP[1] = GlobalParam.maxHP[1] / 4;
         var shown = Play.Then("ButtonContooler.Button 1", "show");
-        if (Text(shown, "BattleView/arrartWindow") == GlobalParam.NPCName + "被你放走了")
+        if (Play.Text(shown, "BattleView/arrartWindow") == GlobalParam.NPCName + "被你放走了")
         {
             Assert.Equal(1, PlayerPrefs.GetInt("GiftMissonProgress1"));
             Play.Then("wait 4");
@@ -153,7 +139,7 @@ public class BattleEndTests
         }
         else
         {
-            Assert.Equal(EventData.NPCTalkDatas0Jp[NPCData.NPCBaseDatas[EnemyDataBuilder.npcID, 15], 6].Replace("\n", "\\n"), Text(shown, "TalkControoler/textWindow/text"));
+            Assert.Equal(EventData.NPCTalkDatas0Jp[NPCData.NPCBaseDatas[EnemyDataBuilder.npcID, 15], 6].Replace("\n", "\\n"), Play.Text(shown, "TalkControoler/textWindow/text"));
             Assert.Equal(0, GlobalParam.enemyKillCount);
         }
     }
@@ -167,17 +153,17 @@ public class BattleEndTests
         finally { Play.Seed = 1; }
         Assert.Equal(1, GlobalParam.eventID);
         var shown = Play.Then("show");
-        Assert.Equal("发现了宝箱", Text(shown, "BattleView/arrartWindow"));
+        Assert.Equal("发现了宝箱", Play.Text(shown, "BattleView/arrartWindow"));
         Assert.Equal(("继续探索", "打开宝箱", "返回王都"), (Choice(shown, 0), Choice(shown, 2), Choice(shown, 3)));
         // No master key in the bag, so its button is hidden.
         Assert.Null(Choice(shown, 1));
         shown = Play.Then("ButtonContooler.Button 2", "wait 1.3", "show");
-        Assert.Equal("宝箱解锁成功!", Text(shown, "BattleView/arrartWindow"));
+        Assert.Equal("宝箱解锁成功!", Play.Text(shown, "BattleView/arrartWindow"));
         shown = Play.Then("wait 0.6", "show");
         Assert.Equal("搜刮宝箱", Choice(shown, 2));
         int gold = GlobalParam.NPCTmphaveGold;
         shown = Play.Then("ButtonContooler.Button 2", "show");
-        Assert.Equal("宝箱", Text(shown, "itemWindowControoler/titleText"));
+        Assert.Equal("宝箱", Play.Text(shown, "itemWindowControoler/titleText"));
         Play.Then("itemWindowControoler.AllItemCheck", "itemWindowControoler.ItemWindowActionButton");
         Assert.Equal(300 + gold, PlayerPrefs.GetInt("HaveGold"));
     }
@@ -204,7 +190,7 @@ public class BattleEndTests
         GlobalParam.nowHP[0] = 10;
         var shown = Play.Then("UIControoler.OpenItemWindow 0", "ItemIcon#1.Butto", "show");
         int heal = GetState.GetItemHpRecoverNum(2, 1);
-        Assert.StartsWith("回复<color=#ffee88>" + heal + "</color>点HP", Text(shown, "itemWindowControoler/itemPlate2/normalItemText"));
+        Assert.StartsWith("回复<color=#ffee88>" + heal + "</color>点HP", Play.Text(shown, "itemWindowControoler/itemPlate2/normalItemText"));
         Play.Then("ItemPlate#0.ChoiceButton");
         Assert.Equal(10 + heal, GlobalParam.nowHP[0]);
         Assert.False(PlayerPrefs.HasKey("ItemData1"));
@@ -233,15 +219,15 @@ public class BattleEndTests
         Play.ReloadHome();
         // Thirty battles into the dungeon, the boss is sure to appear.
         GlobalParam.battleCount = 30;
-        Play.Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.SelectSeanButton 0", "MapControoler.MapButton 0", "YesNoButtonControoler.Button1", "wait 1.2");
+        Play.ToMission();
         Assert.Equal(MissionData.AreaSeanDatas[0, 5], GlobalParam.rankerBattleRank);
         Assert.Equal(NPCData.RankerDatas[14, 0], EnemyDataBuilder.npcID);
         var shown = Play.Then("show");
-        Assert.StartsWith("目标出现率 ", Text(shown, "BattleView/bossAppearRangeObj/dungeonClearLabel"));
+        Assert.StartsWith("目标出现率 ", Play.Text(shown, "BattleView/bossAppearRangeObj/dungeonClearLabel"));
         shown = Play.Then("wait 2.3", "show");
         int rank = GlobalParam.rankerBattleRank;
         int first = Enumerable.Range(0, EventData.RankerBattleStartText.GetLength(0)).First(i => EventData.RankerBattleStartText[i, 1] == rank.ToString());
-        Assert.Equal(EventData.RankerBattleStartText[first, 0].Replace("\n", "\\n"), Text(shown, "TalkControoler/textWindow/text"));
+        Assert.Equal(EventData.RankerBattleStartText[first, 0].Replace("\n", "\\n"), Play.Text(shown, "TalkControoler/textWindow/text"));
     }
 
     [Fact]
@@ -254,7 +240,7 @@ public class BattleEndTests
         Play.ReloadHome();
         Play.Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.ExtraDungeon", "YesNoButtonControoler.Button1", "wait 1.2");
         Assert.True(GlobalParam.ExtraDungeonFlg);
-        Assert.Equal("地下0层\\n到下层为止 0/5", Text(Play.Then("show"), "BattleView/bossAppearRangeObj/dungeonClearLabel"));
+        Assert.Equal("地下0层\\n到下层为止 0/5", Play.Text(Play.Then("show"), "BattleView/bossAppearRangeObj/dungeonClearLabel"));
         // Down there the bandits are level 60 give or take their own offset (unless the first room holds a chest).
         Assert.True(GlobalParam.eventID == 1 || EnemyDataBuilder.tmpNPCLevel >= 58);
         Play.NoException();
@@ -266,18 +252,18 @@ public class BattleEndTests
         Play.ToHome();
         PlayerPrefs.SetString("GetLoginBunasTime", DateTime.Now.Ticks.ToString());
         Play.ReloadHome();
-        Play.Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.SelectSeanButton 0", "MapControoler.MapButton 0", "YesNoButtonControoler.Button1", "wait 1.2");
+        Play.ToMission();
         var shown = Play.Then("show");
-        Assert.Equal("为了达成复仇的目标\\n你必须要变得更强", Text(shown, "TyutorealControoler/textWindow/TextLabel"));
+        Assert.Equal("为了达成复仇的目标\\n你必须要变得更强", Play.Text(shown, "TyutorealControoler/textWindow/TextLabel"));
         // Back on the first page closes it.
         Play.Then("TyutorealControoler.BackButton", "wait 1.1");
         Assert.Equal(1, PlayerPrefs.GetInt("TrainingTyutorealFlg5"));
         Play.Then("ButtonContooler.Button 3", "wait 4", "ButtonContooler.Button 0", "wait 0.2");
-        Assert.Equal("关于攻击", Text(Play.Then("show"), "TyutorealControoler/textWindow/TextLabel"));
+        Assert.Equal("关于攻击", Play.Text(Play.Then("show"), "TyutorealControoler/textWindow/TextLabel"));
         Play.Then("TyutorealControoler.BackButton", "wait 1.4", "tap");
         for (int i = 0; i < 200 && Time.timeScale != 0; i++) Play.Then("wait 0.0333");
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal("关于防御", Text(Play.Then("show"), "TyutorealControoler/textWindow/TextLabel"));
+        Assert.Equal("关于防御", Play.Text(Play.Then("show"), "TyutorealControoler/textWindow/TextLabel"));
         int hp = GlobalParam.nowHP[0];
         Play.Then("wait 3");
         Assert.Equal(hp, GlobalParam.nowHP[0]);

@@ -4,11 +4,6 @@ using Xunit;
 /// <summary>A battle from the encounter to the rage special (J1-J13).</summary>
 public class BattleTests
 {
-    static string Text(List<string> shown, string path)
-    {
-        string line = shown.LastOrDefault(l => l.StartsWith(path + ": "));
-        return line?.Substring(path.Length + 2);
-    }
 
     static BattleActionControoler Action { get { return (BattleActionControoler)EngineLoop.SceneComponents(typeof(BattleActionControoler)).Single(); } }
 
@@ -21,15 +16,6 @@ public class BattleTests
         return Play.Then("ButtonContooler.Button 3", "wait 4", "show");
     }
 
-    /// <summary>Attack, then wait until the ring is the given distance inside the target and tap.</summary>
-    static List<string> AttackAndTapAt(float inside)
-    {
-        Play.Then("ButtonContooler.Button 0", "wait 0.3");
-        var a = Action;
-        for (int i = 0; i < 60 && a.targetSprite.transform.localScale.x - a.playerTargetSprite.transform.localScale.x < inside; i++) Play.Then("wait 0.0333");
-        return Play.Then("tap", "wait 0.1", "show");
-    }
-
     static string Swipe(int counterType) { return "swipe " + new[] { "left", "right", "down", "up" }[counterType]; }
 
     [Fact]
@@ -38,13 +24,13 @@ public class BattleTests
         var shown = Play.ToBattle();
         Assert.Contains("[scene] Battle", shown);
         shown = Play.Then("show");
-        Assert.Equal("Lv.1 ", Text(shown, "BattleView/PlayerName"));
-        Assert.Equal(GlobalParam.NPCName, Text(shown, "BattleView/NPCName"));
-        Assert.Equal(GlobalParam.NPCName + "出现了", Text(shown, "BattleView/arrartWindow"));
+        Assert.Equal("Lv.1 ", Play.Text(shown, "BattleView/PlayerName"));
+        Assert.Equal(GlobalParam.NPCName, Play.Text(shown, "BattleView/NPCName"));
+        Assert.Equal(GlobalParam.NPCName + "出现了", Play.Text(shown, "BattleView/arrartWindow"));
         Assert.Equal((GlobalParam.maxHP[0], GlobalParam.maxHP[1]), (GlobalParam.nowHP[0], GlobalParam.nowHP[1]));
-        Assert.Equal(GlobalParam.maxHP[1].ToString(), Text(shown, "BattleView/HPtext1"));
+        Assert.Equal(GlobalParam.maxHP[1].ToString(), Play.Text(shown, "BattleView/HPtext1"));
         Assert.Equal(new[] { "进行交易", "离去", GlobalParam.NPCName + "的\\n物品，查看", "袭击" },
-            Enumerable.Range(0, 4).Select(i => Text(shown, "ButtonContooler/buttonObj/choiceButton" + i)));
+            Enumerable.Range(0, 4).Select(i => Play.Text(shown, "ButtonContooler/buttonObj/choiceButton" + i)));
         Assert.Equal(GlobalParam.STEP.EVENT, GlobalParam.nowStep);
         Assert.True(GlobalParam.weaponObjID[1] >= 0);
         Play.NoException();
@@ -55,9 +41,9 @@ public class BattleTests
     {
         Play.ToBattle(charm: Play.Charm(18, 60));
         var shown = Play.Then("ButtonContooler.Button 0", "wait 1.1", "show");
-        Assert.Equal(GlobalParam.NPCName + "的持有物", Text(shown, "itemWindowControoler/titleText"));
+        Assert.Equal(GlobalParam.NPCName + "的持有物", Play.Text(shown, "itemWindowControoler/titleText"));
         shown = Play.Then("ItemIcon#0.Butto", "show");
-        Assert.Equal("非卖品", Text(shown, "itemWindowControoler/itemPlate0/buttonLabel"));
+        Assert.Equal("非卖品", Play.Text(shown, "itemWindowControoler/itemPlate0/buttonLabel"));
         int last = GetState.NPCHaveItemDataList.Count - 2;
         shown = Play.Then("ItemIcon#" + last + ".Butto", "show");
         string label = shown.Last(l => l.Contains("/buttonLabel: "));
@@ -77,10 +63,10 @@ public class BattleTests
         Play.ToHome();
         PlayerPrefs.SetInt("PlayerParam3_0", 99);
         Play.Then("HomeControoler.OpenSettingWindow", "SettingWindow.JapaneseButton", "wait 1.2", "HomeControoler.CloseLogionButton");
-        Play.Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.SelectSeanButton 0", "MapControoler.MapButton 0", "YesNoButtonControoler.Button1", "wait 1.2");
+        Play.ToMission();
         for (int i = 0; i < 6; i++) Play.Then("TyutorealControoler.NextButton");
         var shown = Play.Then("wait 1.1", "ButtonContooler.Button 1", "wait 1.1", "show");
-        Assert.Equal(("继续探索", "返回王都"), (Text(shown, "ButtonContooler/buttonObj/choiceButton0"), Text(shown, "ButtonContooler/buttonObj/choiceButton3")));
+        Assert.Equal(("继续探索", "返回王都"), (Play.Text(shown, "ButtonContooler/buttonObj/choiceButton0"), Play.Text(shown, "ButtonContooler/buttonObj/choiceButton3")));
         Play.Then("wait 4");
         Assert.False(((SettingManerger)EngineLoop.SceneComponents(typeof(SettingManerger)).Single()).NPCObj[0].activeSelf);
     }
@@ -90,12 +76,12 @@ public class BattleTests
     {
         Play.ToBattle();
         var shown = Play.Then("ButtonContooler.Button 2", "show");
-        Assert.Equal(GlobalParam.NPCName + "的持有物", Text(shown, "itemWindowControoler/titleText"));
+        Assert.Equal(GlobalParam.NPCName + "的持有物", Play.Text(shown, "itemWindowControoler/titleText"));
         Assert.True(GlobalParam.windowOpenFlg[0]);
-        Assert.Null(Text(shown, "itemWindowControoler/ItemGetButton"));
+        Assert.Null(Play.Text(shown, "itemWindowControoler/ItemGetButton"));
         shown = Play.Then("ItemIcon#0.Butto", "show");
-        Assert.StartsWith("Lv.", Text(shown, "itemWindowControoler/itemPlate0/itemNameLabel"));
-        Assert.Null(Text(shown, "itemWindowControoler/itemPlate0/buttonLabel"));
+        Assert.StartsWith("Lv.", Play.Text(shown, "itemWindowControoler/itemPlate0/itemNameLabel"));
+        Assert.Null(Play.Text(shown, "itemWindowControoler/itemPlate0/buttonLabel"));
         // While it is open the choices are ignored.
         Play.Then("ButtonContooler.Button 3", "wait 1.5");
         Assert.Equal(GlobalParam.STEP.EVENT, GlobalParam.nowStep);
@@ -108,13 +94,13 @@ public class BattleTests
     {
         Play.ToBattle(charm: NoFirstStrike);
         var shown = Play.Then("ButtonContooler.Button 3", "wait 0.1", "show");
-        Assert.Equal(EventData.NPCTalkDatas0Jp[NPCData.NPCBaseDatas[EnemyDataBuilder.npcID, 15], 3].Replace("\n", "\\n"), Text(shown, "TalkControoler/textWindow/text"));
+        Assert.Equal(EventData.NPCTalkDatas0Jp[NPCData.NPCBaseDatas[EnemyDataBuilder.npcID, 15], 3].Replace("\n", "\\n"), Play.Text(shown, "TalkControoler/textWindow/text"));
         Play.Then("wait 1");
         Assert.Equal(GlobalParam.STEP.BATTLESTANDBY, GlobalParam.nowStep);
         shown = Play.Then("wait 3", "show");
         Assert.Equal(GlobalParam.STEP.BATTLE, GlobalParam.nowStep);
         Assert.Equal(new[] { "攻击", "逃走", GlobalParam.NPCName + "的\\n物品，查看" },
-            Enumerable.Range(0, 3).Select(i => Text(shown, "ButtonContooler/buttonObj/choiceButton" + i)));
+            Enumerable.Range(0, 3).Select(i => Play.Text(shown, "ButtonContooler/buttonObj/choiceButton" + i)));
     }
 
     [Fact]
@@ -142,8 +128,9 @@ public class BattleTests
         Play.ToBattle(charm: NoFirstStrike);
         Assault();
         int hp = GlobalParam.nowHP[1];
-        var shown = AttackAndTapAt(0.001f);
-        Assert.Equal("EXCELLENT", Text(shown, "BattleView/textPlate/rankText"));
+        Play.TapOnTarget();
+        var shown = Play.Then("wait 0.1", "show");
+        Assert.Equal("EXCELLENT", Play.Text(shown, "BattleView/textPlate/rankText"));
         Play.Then("wait 0.8");
         Assert.True(GlobalParam.nowHP[1] < hp);
         Assert.True(GlobalParam.nowRage[1] > 0 && GlobalParam.nowRage[0] > 0);
@@ -151,7 +138,7 @@ public class BattleTests
         Play.Then("wait 0.1");
         var a = Action;
         for (int i = 0; i < 30 && a.targetSprite.transform.localScale.x - a.playerTargetSprite.transform.localScale.x < 0.07f; i++) Play.Then("wait 0.0333");
-        Assert.Equal("BAD", Text(Play.Then("tap", "show"), "BattleView/textPlate/rankText"));
+        Assert.Equal("BAD", Play.Text(Play.Then("tap", "show"), "BattleView/textPlate/rankText"));
     }
 
     [Fact]
@@ -160,7 +147,7 @@ public class BattleTests
         Play.ToBattle(charm: NoFirstStrike);
         Assault();
         var shown = Play.Then("ButtonContooler.Button 0", "wait 0.4", "tap", "show");
-        Assert.Equal("MISS", Text(shown, "BattleView/textPlate/battleViewText0"));
+        Assert.Equal("MISS", Play.Text(shown, "BattleView/textPlate/battleViewText0"));
         Play.Then("wait 5");
         Assert.Contains("ButtonContooler/buttonObj/choiceButton0: 攻击", Play.Then("show"));
         // No tap: the ring runs out and the enemy attacks.
@@ -180,7 +167,7 @@ public class BattleTests
         Assert.True(GlobalParam.counterActionFlg);
         int hp = GlobalParam.nowHP[0];
         var shown = Play.Then(Swipe(GlobalParam.counterType), "wait 0.6", "show");
-        Assert.Contains(Text(shown, "BattleView/textPlate/battleViewText0"), new[] { "GUARD", "JUST GUARD" });
+        Assert.Contains(Play.Text(shown, "BattleView/textPlate/battleViewText0"), new[] { "GUARD", "JUST GUARD" });
         int guarded = hp - GlobalParam.nowHP[0];
         Play.Then("wait 3");
         Assert.Contains("ButtonContooler/buttonObj/choiceButton0: 攻击", Play.Then("show"));
@@ -199,9 +186,10 @@ public class BattleTests
         GlobalParam.bloodFlg[0] = true;
         PlayerPrefs.SetString("GetLoginBunasTime", DateTime.Now.Ticks.ToString());
         for (int n = 2; n <= 5; n++) PlayerPrefs.SetInt("TrainingTyutorealFlg" + n, 1);
-        Play.Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.SelectSeanButton 0", "MapControoler.MapButton 0", "YesNoButtonControoler.Button1");
+        Play.ToMission();
         int max = GlobalParam.maxHP[0];
-        Play.Then("wait 2.5");
+        Assert.Equal(max, GlobalParam.nowHP[0]);
+        Play.Then("wait 1.3");
         Assert.Equal(max - max / 10, GlobalParam.nowHP[0]);
     }
 

@@ -19,10 +19,8 @@ public class EffectTests
         Play.Then("wait 0.1");
         Assert.Contains(waiting.GetComponent<Animator>().state, new[] { "S_IDLE_A", "S_IDLE_B" });
         // A win: the others are dismayed.
-        Play.Then("ButtonContooler.Button 3", "wait 4", "ButtonContooler.Button 0", "wait 0.3");
-        var a = (BattleActionControoler)EngineLoop.SceneComponents(typeof(BattleActionControoler)).Single();
-        for (int i = 0; i < 60 && a.playerTargetSprite.transform.localScale.x > a.targetSprite.transform.localScale.x; i++) Play.Then("wait 0.0333");
-        Play.Then("tap");
+        Play.Then("ButtonContooler.Button 3", "wait 4");
+        Play.TapOnTarget();
         Play.Until(() => GlobalParam.battleWinFlg, 8);
         // Each of them has an even chance to show it.
         var others = Enumerable.Range(1, GlobalParam.enemyNum - 1).Select(i => Setting.NPCObj[i].GetComponent<Animator>()).ToList();

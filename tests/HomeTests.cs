@@ -4,11 +4,6 @@ using Xunit;
 /// <summary>The Home scene's jobs: entering, bonuses, status, perks, training, help and settings.</summary>
 public class HomeTests
 {
-    static string Text(List<string> shown, string path)
-    {
-        string line = shown.LastOrDefault(l => l.StartsWith(path + ": "));
-        return line?.Substring(path.Length + 2);
-    }
 
     [Fact]
     public void EnteringHomeShowsTheSavedGoldAndTickets()
@@ -18,9 +13,9 @@ public class HomeTests
         PlayerPrefs.SetInt("ParkGatyaTcikets", 2);
         Play.ReloadHome();
         var shown = Play.Then("show");
-        Assert.Equal("1234", Text(shown, "BattleView/haveGoldText"));
+        Assert.Equal("1234", Play.Text(shown, "BattleView/haveGoldText"));
         // The login bonus of this visit adds one ticket to the two.
-        Assert.Equal("3", Text(shown, "HomeControoler/bage0/bageText0"));
+        Assert.Equal("3", Play.Text(shown, "HomeControoler/bage0/bageText0"));
         Assert.Equal(1234, GlobalParam.haveGold);
     }
 
@@ -70,25 +65,25 @@ public class HomeTests
         PlayerPrefs.SetString("GetLoginBunasTime", DateTime.Now.Ticks.ToString());
         Play.ReloadHome();
         var shown = Play.Then("show");
-        Assert.StartsWith("对于您游玩本游戏", Text(shown, "ScialWindow/label"));
+        Assert.StartsWith("对于您游玩本游戏", Play.Text(shown, "ScialWindow/label"));
         Assert.Contains(Play.Then("ScialWindow.ReviewWebJump"), l => l.StartsWith("[OpenURL] "));
         Assert.Equal(1, PlayerPrefs.GetInt("ReviewWindowFlg"));
         Play.Then("ScialWindow.CloseReviewButton", "wait 0.3");
         Assert.False(GlobalParam.windowOpenFlg[0]);
         Play.ReloadHome();
-        Assert.Null(Text(Play.Then("show"), "ScialWindow/label"));
+        Assert.Null(Play.Text(Play.Then("show"), "ScialWindow/label"));
     }
 
     [Fact]
     public void TheFirstVisitTutorialLocksTheMenuUntilItsLastPage()
     {
         Play.Start("wait 1", "OpningControoler.SkipButton", "wait 2.1", "OpningControoler.DisideButton", "YesNoButtonControoler.Button1", "wait 4.1");
-        Assert.Equal("这里是王都格雷诺斯\\n也就是你活动的据点", Text(Play.Then("show"), "TyutorealControoler/textWindow/TextLabel"));
+        Assert.Equal("这里是王都格雷诺斯\\n也就是你活动的据点", Play.Text(Play.Then("show"), "TyutorealControoler/textWindow/TextLabel"));
         // The menu is locked while it is up.
         Assert.DoesNotContain(Play.Then("HomeControoler.OpenStatsuWindow", "show"), l => l.StartsWith("ShowStatsu/"));
         Play.Then("TyutorealControoler.NextButton", "TyutorealControoler.NextButton", "TyutorealControoler.NextButton", "wait 1.1");
         Assert.Equal(1, PlayerPrefs.GetInt("TrainingTyutorealFlg1"));
-        Assert.Null(Text(Play.Then("show"), "TyutorealControoler/textWindow/TextLabel"));
+        Assert.Null(Play.Text(Play.Then("show"), "TyutorealControoler/textWindow/TextLabel"));
         Assert.False(GlobalParam.windowOpenFlg[0]);
     }
 
@@ -97,12 +92,12 @@ public class HomeTests
     {
         Play.ToHome();
         var shown = Play.Then("HomeControoler.OpenStatsuWindow", "show");
-        Assert.Equal("等级 1", Text(shown, "ShowStatsu/levelText"));
-        Assert.Equal("10", Text(shown, "ShowStatsu/statsuText0"));
-        Assert.Equal("32", Text(shown, "ShowStatsu/battleStatsuText0"));
-        Assert.Equal("无", Text(shown, "ShowStatsu/qpuipeText0"));
+        Assert.Equal("等级 1", Play.Text(shown, "ShowStatsu/levelText"));
+        Assert.Equal("10", Play.Text(shown, "ShowStatsu/statsuText0"));
+        Assert.Equal("32", Play.Text(shown, "ShowStatsu/battleStatsuText0"));
+        Assert.Equal("无", Play.Text(shown, "ShowStatsu/qpuipeText0"));
         Play.Then("HomeControoler.CloseStatsuWindow", "wait 1.1");
-        Assert.Null(Text(Play.Then("show"), "ShowStatsu/levelText"));
+        Assert.Null(Play.Text(Play.Then("show"), "ShowStatsu/levelText"));
     }
 
     [Fact]
@@ -119,7 +114,7 @@ public class HomeTests
         Assert.False(GlobalParam.windowOpenFlg[1]);
         // The same perk can't go in a second slot.
         var shown = Play.Then("ShowStatsu.ParkButton 1", "ParkPlate#0.Button", "show");
-        Assert.Equal("相同种类的被动技能不能同时装备", Text(shown, "BattleView/arrartWindow"));
+        Assert.Equal("相同种类的被动技能不能同时装备", Play.Text(shown, "BattleView/arrartWindow"));
         Assert.Equal(-1, PlayerPrefs.GetInt("EquipPark1"));
         // Sort flips, then the list turns to selling.
         Play.Then("ParkWindow.SortButton");
@@ -135,7 +130,7 @@ public class HomeTests
         Play.ToHome();
         var shown = Play.Then("HomeControoler.OpenStatsuBuildWindow", "wait 1", "ButtonContooler.Button 1", "wait 1.1",
             "StatsuBuildWindow.AddParamButton 0", "StatsuBuildWindow.AddParamButton 0", "show");
-        Assert.Equal("280", Text(shown, "StatsuBuildWindow/stastuWindow/needLevelUpGoldText"));
+        Assert.Equal("280", Play.Text(shown, "StatsuBuildWindow/stastuWindow/needLevelUpGoldText"));
         Play.Then("StatsuBuildWindow.DoAddParam", "wait 4");
         Assert.Equal((20, 3, 12), (PlayerPrefs.GetInt("HaveGold"), PlayerPrefs.GetInt("PlayerLevel"), PlayerPrefs.GetInt("PlayerParam0_0")));
         // A third step costs more than the 20 gold left, so confirm and plus grey out.
@@ -145,7 +140,7 @@ public class HomeTests
         Assert.False(window.plassButton[0].enabled);
         PlayerPrefs.SetInt("PlayerParam2_0", 100);
         Play.Then("HomeControoler.CloseStatsuBuildWindow", "ButtonContooler.Button 1", "wait 1.1");
-        Assert.Equal("无法再提升这项能力值", Text(Play.Then("StatsuBuildWindow.AddParamButton 2", "show"), "BattleView/arrartWindow"));
+        Assert.Equal("无法再提升这项能力值", Play.Text(Play.Then("StatsuBuildWindow.AddParamButton 2", "show"), "BattleView/arrartWindow"));
     }
 
     [Fact]
@@ -156,7 +151,7 @@ public class HomeTests
         PlayerPrefs.SetInt("PlayerLevel", 3);
         PlayerPrefs.SetInt("PlayerParam0_0", 12);
         var shown = Play.Then("HomeControoler.OpenStatsuBuildWindow", "wait 1", "show");
-        Assert.Equal("基本能力值\\n重新分配", Text(shown, "ButtonContooler/buttonObj/choiceButton0"));
+        Assert.Equal("基本能力值\\n重新分配", Play.Text(shown, "ButtonContooler/buttonObj/choiceButton0"));
         Play.Then("ButtonContooler.Button 0", "YesNoButtonControoler.Button1", "wait 1.1");
         // Stat 1 is at the veteran's starting 10, so it can't go lower.
         Play.Then("StatsuBuildWindow.MusinusParamButton 0", "StatsuBuildWindow.MusinusParamButton 0", "StatsuBuildWindow.MusinusParamButton 0",
@@ -164,10 +159,10 @@ public class HomeTests
         Assert.Equal((10, 10, 1), (PlayerPrefs.GetInt("PlayerParam0_0"), PlayerPrefs.GetInt("PlayerParam1_0"), PlayerPrefs.GetInt("PlayerLevel")));
         Assert.Equal(300 + 280, PlayerPrefs.GetInt("HaveGold"));
         Assert.True(PlayerPrefs.HasKey("ParamResetTime"));
-        Assert.Null(Text(Play.Then("show"), "ButtonContooler/buttonObj/choiceButton0"));
+        Assert.Null(Play.Text(Play.Then("show"), "ButtonContooler/buttonObj/choiceButton0"));
         PlayerPrefs.SetString("ParamResetTime", DateTime.Now.AddDays(-3).Ticks.ToString());
         Play.Then("ButtonContooler.Button 3", "wait 1.5", "HomeControoler.OpenStatsuBuildWindow", "wait 1");
-        Assert.NotNull(Text(Play.Then("show"), "ButtonContooler/buttonObj/choiceButton0"));
+        Assert.NotNull(Play.Text(Play.Then("show"), "ButtonContooler/buttonObj/choiceButton0"));
     }
 
     [Fact]
@@ -175,13 +170,13 @@ public class HomeTests
     {
         Play.ToHome();
         var shown = Play.Then("HomeControoler.OpenStatsuBuildWindow", "wait 1", "ButtonContooler.Button 2", "YesNoButtonControoler.Button1", "show");
-        Assert.Equal("你没有特別训练券啊", Text(shown, "textObj1/characterText1"));
+        Assert.Equal("你没有特別训练券啊", Play.Text(shown, "textObj1/characterText1"));
         Assert.False(PlayerPrefs.HasKey("ParkData0"));
         for (int i = 0; i < 40; i++) GetState.SetGetParkData(new[] { 0, 5, 5, 6, -1, 0 }, i);
         GetState.GetParkDataList();
         PlayerPrefs.SetInt("ParkGatyaTcikets", 1);
         shown = Play.Then("wait 1", "ButtonContooler.Button 2", "YesNoButtonControoler.Button1", "show");
-        Assert.Equal("无法再学习更多被动技能了\\n先变卖掉不需要的技能吧", Text(shown, "textObj1/characterText1"));
+        Assert.Equal("无法再学习更多被动技能了\\n先变卖掉不需要的技能吧", Play.Text(shown, "textObj1/characterText1"));
         Assert.Equal(1, PlayerPrefs.GetInt("ParkGatyaTcikets"));
     }
 
@@ -206,10 +201,10 @@ public class HomeTests
     {
         Play.ToHome();
         var shown = Play.Then("HomeControoler.OpenHelpWindow", "show");
-        Assert.Equal("游戏的目的", Text(shown, "HelpControoler/helpListWindow/titleLabel0"));
+        Assert.Equal("游戏的目的", Play.Text(shown, "HelpControoler/helpListWindow/titleLabel0"));
         shown = Play.Then("HelpButton#2.Button", "show");
-        Assert.Equal("关于防御", Text(shown, "HelpControoler/textWindow/TitleLabel"));
-        Assert.Equal("敌人攻击时，手指按照画面显示的箭头方向滑过屏幕就能进行防御", Text(Play.Then("HelpControoler.NextButton", "show"), "HelpControoler/textWindow/TextLabel"));
+        Assert.Equal("关于防御", Play.Text(shown, "HelpControoler/textWindow/TitleLabel"));
+        Assert.Equal("敌人攻击时，手指按照画面显示的箭头方向滑过屏幕就能进行防御", Play.Text(Play.Then("HelpControoler.NextButton", "show"), "HelpControoler/textWindow/TextLabel"));
         Play.Then("HelpControoler.CloseHelpWindow", "HomeControoler.CloseHelpWindow");
         Assert.False(GlobalParam.windowOpenFlg[0]);
     }
@@ -222,7 +217,7 @@ public class HomeTests
         Assert.Equal((0, 30, 2), (PlayerPrefs.GetInt("FPSFlg"), Application.targetFrameRate, PlayerPrefs.GetInt("ShadowType")));
         for (int i = 0; i < 12; i++) Play.Then("SettingWindow.BGMVolPlus");
         var shown = Play.Then("SettingWindow.SEVolNuinas", "show");
-        Assert.Equal(("100", "0"), (Text(shown, "SettingWindow/bgmVol"), Text(shown, "SettingWindow/seVol")));
+        Assert.Equal(("100", "0"), (Play.Text(shown, "SettingWindow/bgmVol"), Play.Text(shown, "SettingWindow/seVol")));
         Assert.Equal((100f, 0f), (PlayerPrefs.GetFloat("BGMVol"), PlayerPrefs.GetFloat("SEVol")));
         Assert.Contains(Play.Then("SettingWindow.GameWebJumpButon"), l => l.StartsWith("[OpenURL] "));
         Assert.Contains("[scene] Home", Play.Then("SettingWindow.EnglishButton", "wait 0.1"));

@@ -118,8 +118,38 @@ static class Play
         }
         setup?.Invoke();
         ReloadHome();
+        return ToMission(area, dungeon);
+    }
+
+    /// <summary>The last text that show printed for that object path, or null.</summary>
+    public static string Text(List<string> shown, string path)
+    {
+        string line = shown.LastOrDefault(l => l.StartsWith(path + ": "));
+        return line?.Substring(path.Length + 2);
+    }
+
+    /// <summary>From Home, the map: an area, its dungeon, YES.</summary>
+    public static List<string> ToMission(int area = 0, int dungeon = 0)
+    {
         return Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.SelectSeanButton " + area, "MapControoler.MapButton " + dungeon,
             "YesNoButtonControoler.Button1", "wait 1.2");
+    }
+
+    /// <summary>From the command panel: attack, wait for the ring to enter the target and tap.</summary>
+    public static List<string> TapOnTarget()
+    {
+        Then("ButtonContooler.Button 0", "wait 0.3");
+        var a = (BattleActionControoler)EngineLoop.SceneComponents(typeof(BattleActionControoler)).Single();
+        for (int i = 0; i < 60 && a.playerTargetSprite.transform.localScale.x > a.targetSprite.transform.localScale.x; i++) Then("wait 0.0333");
+        return Then("tap");
+    }
+
+    /// <summary>From the command panel, at 1 HP: no tap, and the enemy's blow ends it.</summary>
+    public static void LoseFight()
+    {
+        GlobalParam.nowHP[0] = 1;
+        Then("ButtonContooler.Button 0");
+        Until(() => Shown("ButtonContooler/buttonObj/choiceButton0") == "返回王都");
     }
 
     /// <summary>What the screen shows at that object path now (what show prints), or null.</summary>

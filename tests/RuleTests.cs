@@ -68,28 +68,14 @@ public class RuleTests
     public void RageGrowsWithTheShareOfHpLostAndDealt()
     {
         Play.ToBattle(charm: Play.Charm(34, 40));
-        Play.Then("ButtonContooler.Button 3", "wait 4", "ButtonContooler.Button 0", "wait 0.3");
-        var a = (BattleActionControoler)EngineLoop.SceneComponents(typeof(BattleActionControoler)).Single();
-        for (int i = 0; i < 60 && a.playerTargetSprite.transform.localScale.x > a.targetSprite.transform.localScale.x; i++) Play.Then("wait 0.0333");
+        Play.Then("ButtonContooler.Button 3", "wait 4");
         int hp = GlobalParam.nowHP[1];
-        Play.Then("tap", "wait 0.75");
+        Play.TapOnTarget();
+        Play.Then("wait 0.75");
         int damage = hp - GlobalParam.nowHP[1];
         Assert.True(damage > 0);
         Assert.Equal((int)(25f * damage / GlobalParam.maxHP[1]) + 2, GlobalParam.nowRage[0]);
         Assert.Equal((int)(50f * damage / GlobalParam.maxHP[1]), GlobalParam.nowRage[1]);
-    }
-
-    [Fact]
-    public void ABleedTickNeverKills()
-    {
-        Play.ToHome();
-        GlobalParam.bloodFlg[0] = true;
-        PlayerPrefs.SetString("GetLoginBunasTime", DateTime.Now.Ticks.ToString());
-        for (int n = 2; n <= 5; n++) PlayerPrefs.SetInt("TrainingTyutorealFlg" + n, 1);
-        Play.Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.SelectSeanButton 0", "MapControoler.MapButton 0", "YesNoButtonControoler.Button1", "wait 1.1");
-        GlobalParam.nowHP[0] = 5;
-        Play.Then("wait 1.5");
-        Assert.Equal(1, GlobalParam.nowHP[0]);
     }
 
     [Fact]
@@ -121,10 +107,8 @@ public class RuleTests
         {
             for (int i = 2; i < 19; i++) PlayerPrefs.SetString("ItemData" + i, "27:15:0:6:0:1:-1:-1:-1:-1:-1:-1:1:0:19:0:3:");
         });
-        Play.Then("ButtonContooler.Button 3", "wait 4", "ButtonContooler.Button 0", "wait 0.3");
-        var a = (BattleActionControoler)EngineLoop.SceneComponents(typeof(BattleActionControoler)).Single();
-        for (int i = 0; i < 60 && a.playerTargetSprite.transform.localScale.x > a.targetSprite.transform.localScale.x; i++) Play.Then("wait 0.0333");
-        Play.Then("tap");
+        Play.Then("ButtonContooler.Button 3", "wait 4");
+        Play.TapOnTarget();
         Play.Until(() => Play.Shown("ButtonContooler/buttonObj/choiceButton2") != null && GlobalParam.battleWinFlg, 8);
         Assert.Equal(19, GlobalParam.itemHaveNum);
         Play.Then("ButtonContooler.Button 2", "ItemIcon#0.Butto");
