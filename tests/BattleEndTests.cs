@@ -169,6 +169,19 @@ public class BattleEndTests
     }
 
     [Fact]
+    public void AMasterKeyOpensTheChestAndIsUsedUp()
+    {
+        Play.Seed = 9;
+        try { Play.ToBattle(charm: NoFirstStrike, setup: () => PlayerPrefs.SetString("ItemData1", "-1:43:0:0:0:1:0:0:0:0:0:0:3:0:0:0:0:")); }
+        finally { Play.Seed = 1; }
+        var shown = Play.Then("show");
+        Assert.Equal("使用万能钥匙\\n打开宝箱", Choice(shown, 1));
+        shown = Play.Then("ButtonContooler.Button 1", "wait 1.3", "show");
+        Assert.Equal("宝箱解锁成功!", Play.Text(shown, "BattleView/arrartWindow"));
+        Assert.False(PlayerPrefs.HasKey("ItemData1"));
+    }
+
+    [Fact]
     public void ContinuingCarriesHpIntoTheNextBattle()
     {
         Play.ToBattle(charm: Play.Charm(34, 40, 17, 100));
@@ -224,10 +237,13 @@ public class BattleEndTests
         Assert.Equal(NPCData.RankerDatas[14, 0], EnemyDataBuilder.npcID);
         var shown = Play.Then("show");
         Assert.StartsWith("目标出现率 ", Play.Text(shown, "BattleView/bossAppearRangeObj/dungeonClearLabel"));
-        shown = Play.Then("wait 2.3", "show");
         int rank = GlobalParam.rankerBattleRank;
         int first = Enumerable.Range(0, EventData.RankerBattleStartText.GetLength(0)).First(i => EventData.RankerBattleStartText[i, 1] == rank.ToString());
-        Assert.Equal(EventData.RankerBattleStartText[first, 0].Replace("\n", "\\n"), Play.Text(shown, "TalkControoler/textWindow/text"));
+        string[] lines = { EventData.RankerBattleStartText[first, 0].Replace("\n", "\\n"), EventData.RankerBattleStartText[first + 1, 0].Replace("\n", "\\n") };
+        Play.Until(() => Play.Shown("TalkControoler/textWindow/text") == lines[0], 3);
+        // A tap in the intro's first 0.2 s does not skip its first line; a later one does.
+        Assert.Equal(lines[0], Play.Text(Play.Then("tap", "show"), "TalkControoler/textWindow/text"));
+        Assert.Equal(lines[1], Play.Text(Play.Then("wait 0.2", "tap", "show"), "TalkControoler/textWindow/text"));
     }
 
     [Fact]
