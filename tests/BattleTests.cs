@@ -106,19 +106,21 @@ public class BattleTests
     [Fact]
     public void ANonFighterIsSwappedForTheLastFighterWaiting()
     {
-        Play.ToBattle(charm: NoFirstStrike);
-        // The opponent on the road is a bystander who doesn't fight; a bandit waits behind.
-        EnemyDataBuilder.npcID = 105;
-        GlobalParam.tmpNPCNum = new[] { 105, 130 };
-        GlobalParam.enemyNum = 2;
+        // With this seed the opponent on the road is a bystander who doesn't fight, and a bandit waits behind.
+        Play.Seed = 4;
+        try { Play.ToBattle(charm: NoFirstStrike); }
+        finally { Play.Seed = 1; }
+        Assert.Equal((105, 0), (EnemyDataBuilder.npcID, NPCData.NPCBaseDatas[105, 20]));
+        int fighter = GlobalParam.tmpNPCNum[1];
         Play.Then("ButtonContooler.Button 3", "wait 1.1");
         Assert.True(GlobalParam.NPCSwichFlg);
         Play.Then("wait 0.1");
-        Assert.Equal((130, 105, 105), (EnemyDataBuilder.npcID, GlobalParam.tmpNPCNum[1], GlobalParam.swichNPCData[0]));
+        Assert.Equal((fighter, 105, 105), (EnemyDataBuilder.npcID, GlobalParam.tmpNPCNum[1], GlobalParam.swichNPCData[0]));
         Play.Then("wait 3");
         Assert.False(GlobalParam.NPCSwichFlg);
-        Assert.Equal(130, EnemyDataBuilder.npcID);
+        Assert.Equal(fighter, EnemyDataBuilder.npcID);
         Assert.Equal(GlobalParam.maxHP[1], GlobalParam.nowHP[1]);
+        Play.Until(() => GlobalParam.nowStep == GlobalParam.STEP.BATTLE, 4);
         Play.NoException();
     }
 
@@ -191,6 +193,29 @@ public class BattleTests
         Assert.Equal(max, GlobalParam.nowHP[0]);
         Play.Then("wait 1.3");
         Assert.Equal(max - max / 10, GlobalParam.nowHP[0]);
+    }
+
+    [Fact]
+    public void EachRageSkillTypeHasItsEffect()
+    {
+        // Weapons with a heal (0), a provoke (3), a defence buff (6) and an attack buff (9).
+        foreach (int skill in new[] { 0, 3, 6, 9 })
+        {
+            Play.ToBattle(charm: NoFirstStrike, weapon: "0:12:0:6:0:1:-1:-1:-1:-1:-1:-1:0:0:" + skill + ":0:1:");
+            Play.Then("ButtonContooler.Button 3", "wait 4");
+            GlobalParam.nowHP[0] = 10;
+            GlobalParam.nowRage[1] = 50;
+            GlobalParam.nowRage[0] = GlobalParam.maxRage[0];
+            Play.Then("BattleActionControoler.DorageButton", "wait 4");
+            int num = GetState.GetRageSkillNum(skill, 1, 0);
+            switch (ParkData.RageSkillDatas[skill, 0])
+            {
+                case 1: Assert.Equal(10 + GlobalParam.maxHP[0] * num / 100, GlobalParam.nowHP[0]); break;
+                case 2: Assert.Equal(50 - GlobalParam.maxRage[0] * num / 100, GlobalParam.nowRage[1]); break;
+                case 3: Assert.Equal((num, ParkData.RageSkillDatas[skill, 4]), (GlobalParam.DEFUP[0, 0], GlobalParam.DEFUP[0, 1])); break;
+                case 4: Assert.Equal((num, ParkData.RageSkillDatas[skill, 4]), (GlobalParam.ATKUP[0, 0], GlobalParam.ATKUP[0, 1])); break;
+            }
+        }
     }
 
     [Fact]

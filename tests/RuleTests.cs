@@ -79,6 +79,27 @@ public class RuleTests
     }
 
     [Fact]
+    public void ChestsComeLessOftenAheadOfTheClearsAndNeverTwiceInARow()
+    {
+        Play.ToBattle();
+        var battle = EngineLoop.SceneComponents(typeof(BattleControoler)).Single();
+        var roll = typeof(BattleControoler).GetMethod("GetEventData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        Func<int, int, int> chests = (mission, clears) =>
+        {
+            GlobalParam.missionID = mission;
+            PlayerPrefs.SetInt("CleaerCount", clears);
+            return Count(2000, () => { GlobalParam.torejyarApearFlg = false; roll.Invoke(battle, null); return GlobalParam.eventID == 1; });
+        };
+        Assert.InRange(chests(0, 0), 220, 380);
+        Assert.InRange(chests(3, 2), 60, 150);
+        Assert.Equal(0, chests(2, 0));
+        Assert.InRange(chests(0, 5), 220, 380);
+        GlobalParam.torejyarApearFlg = true;
+        roll.Invoke(battle, null);
+        Assert.Equal(0, GlobalParam.eventID);
+    }
+
+    [Fact]
     public void DropsComeFromTheMissionsListsInTheirKindAndRarity()
     {
         Play.Start();
