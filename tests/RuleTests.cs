@@ -23,7 +23,7 @@ public class RuleTests
         GlobalParam.rageSkillID[0] = 13;
         GlobalParam.rageSkillLevel[0] = 4;
         GlobalParam.unitAbrty[0, 14] = 10;
-        Assert.Equal(GetState.GetRageSkillNum(13, 4, 0), (350 + 350 * 3 / 10) * 110 / 100);
+        Assert.Equal((350 + 350 * 3 / 10) * 110 / 100, GetState.GetRageSkillNum(13, 4, 0));
     }
 
     [Fact]

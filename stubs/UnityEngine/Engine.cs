@@ -59,7 +59,7 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }
-    public enum SystemLanguage { Japanese, English }
+    public enum SystemLanguage { Japanese }
 
     public static class Application
     {
@@ -84,7 +84,7 @@ namespace UnityEngine
         public static int height { get { return 750; } }
     }
 
-    public enum KeyCode { None, Space, Escape, Return }
+    public enum KeyCode { None, Space }
 
     public static class Input
     {

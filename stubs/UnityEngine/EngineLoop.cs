@@ -31,7 +31,6 @@ namespace UnityEngine
         public static readonly object Inactive = new object(), Absent = new object(), Present = new object(), Prefab = new object();
         /// <summary>Builds a scene by name (the host's scene table).</summary>
         public static Action<string> SceneBuilder;
-        public static int FrameCount { get; private set; }
 
         // ---- components and lifecycle ----
 
@@ -117,7 +116,6 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a parameterless method by name; a returned IEnumerator runs as a coroutine.</summary>
-        internal static bool Call(MonoBehaviour target, string name) { return Call((Behaviour)target, name); }
         internal static bool Call(Behaviour target, string name)
         {
             MethodInfo m = FindMethod(target.GetType(), name, 0);
@@ -407,7 +405,6 @@ namespace UnityEngine
         /// coroutines, deferred Destroy, then a deferred scene load.</summary>
         public static void Step()
         {
-            FrameCount++;
             Time.Advance();
             foreach (GameObject g in objects.ToList())
                 foreach (Behaviour b in g.components.OfType<Behaviour>().ToList())
