@@ -283,22 +283,17 @@ namespace UnityEngine
             else o.destroyed = true;
         }
 
-        internal static T Clone<T>(T original, Transform parent) where T : Object
+        /// <summary>Clones a GameObject, or the object of a component and returns that component.</summary>
+        internal static T Clone<T>(T original) where T : Object
         {
-            if (original is Component oc) return (T)(Object)Clone(oc.gameObject, parent).components[oc.gameObject.components.IndexOf(oc)];
-            if (!(original is GameObject og))
-            {
-                var o = (Object)Activator.CreateInstance(original.GetType(), true);
-                o.name = original.name + "(Clone)";
-                return (T)o;
-            }
-            return (T)(Object)Clone(og, parent);
+            if (original is Component oc) return (T)(Object)Clone(oc.gameObject).components[oc.gameObject.components.IndexOf(oc)];
+            return (T)(Object)Clone((GameObject)(Object)original);
         }
 
-        static GameObject Clone(GameObject og, Transform parent)
+        static GameObject Clone(GameObject og)
         {
             var map = new Dictionary<Object, Object>();
-            GameObject copy = CopyTree(og, parent, map, og.name + "(Clone)");
+            GameObject copy = CopyTree(og, null, map, og.name + "(Clone)");
             foreach (var pair in map.ToList())
                 if (pair.Key is Component src && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);
             if (copy.activeInHierarchy) Activate(copy);

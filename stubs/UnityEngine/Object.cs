@@ -33,10 +33,10 @@ namespace UnityEngine
             GameObject go = o as GameObject ?? (o as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.keep = true;
         }
-        public static T Instantiate<T>(T original) where T : Object { return EngineLoop.Clone(original, null); }
+        public static T Instantiate<T>(T original) where T : Object { return EngineLoop.Clone(original); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            T c = EngineLoop.Clone(original, null);
+            T c = EngineLoop.Clone(original);
             Transform t = (c as GameObject)?.transform ?? (c as Component)?.transform;
             t.position = position;
             t.rotation = rotation;
