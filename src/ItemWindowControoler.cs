@@ -48,8 +48,8 @@ public class itemWindowControoler : MonoBehaviour {
 		// items, 11 the storage box, anything else the NPC or chest loot.
 		type = _type;
 
-		// Old icons are destroyed before new ones are built; Destroy is deferred to the end of the
-		// frame, so a GetComponentsInChildren in the same frame can still see them.
+		// Old icons, shown or hidden, are destroyed before new ones are built; Destroy is deferred to
+		// the end of the frame, so a GetComponentsInChildren in the same frame can still see them.
 		DellListPlate ();
 		itemPlate [0].gameObject.SetActive (false);
 		itemPlate [1].gameObject.SetActive (false);
@@ -126,7 +126,7 @@ public class itemWindowControoler : MonoBehaviour {
 
 	//ICon一覧を破棄
 	void DellListPlate(){
-		ItemIcon[] ItemIcons = gridObj.GetComponentsInChildren<ItemIcon> ();	
+		ItemIcon[] ItemIcons = gridObj.GetComponentsInChildren<ItemIcon> (true);	
 		foreach (ItemIcon i in ItemIcons)Destroy (i.gameObject);
 	}
 

@@ -113,7 +113,7 @@ namespace UnityEngine
             }
             return GetComponent<T>();
         }
-        public T[] GetComponentsInChildren<T>() { return Tree(true).SelectMany(g => g.GetComponents<T>()).ToArray(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Tree(!includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray(); }
 
         public void SendMessage(string methodName)
         {
