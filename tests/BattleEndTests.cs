@@ -76,9 +76,12 @@ public class BattleEndTests
         Assert.Equal(1, PlayerPrefs.GetInt("BattleLoseFlg"));
         Assert.Equal("返回王都", Choice(shown, 0));
         Assert.Equal("观看广告视频\\n可以取回道具", Choice(shown, 3));
+        (int, int) kept = (PlayerPrefs.GetInt("HaveGold"), GlobalParam.itemHaveNum);
         shown = Play.Then("ButtonContooler.Button 3", "wait 2.5", "show");
         Assert.Equal(0, PlayerPrefs.GetInt("BattleLoseFlg"));
         Assert.Equal("失去的金币和道具又飞回来了！", Play.Text(shown, "BattleView/arrartWindow"));
+        Assert.Contains("[scene] Home", Play.Then("ButtonContooler.Button 0", "wait 1.2"));
+        Assert.Equal(kept, (PlayerPrefs.GetInt("HaveGold"), GlobalParam.itemHaveNum));
     }
 
     [Fact]

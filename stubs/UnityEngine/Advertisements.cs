@@ -1,5 +1,6 @@
 // Stand-in for Unity Ads 2.x (UnityEngine.Advertisements). No ad service is here: ads are supported
-// and ready once initialized, and Show reports Finished to the callback (no video to play).
+// and ready once initialized, and Show reports Finished to the callback on the next frame, through the
+// engine stand-in's frame loop, as the real service reports when the video ends (no video to play).
 using System;
 
 namespace UnityEngine.Advertisements
@@ -17,7 +18,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placement, ShowOptions options)
         {
             Debug.Output("[ad] show " + placement);
-            options?.resultCallback?.Invoke(ShowResult.Finished);
+            if (options?.resultCallback != null) EngineLoop.nextFrame.Add(() => options.resultCallback(ShowResult.Finished));
         }
     }
 }

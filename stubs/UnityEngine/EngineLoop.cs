@@ -125,12 +125,16 @@ namespace UnityEngine
             try { r = m.Invoke(target, null); }
             catch (TargetInvocationException e)
             {
-                Exception inner = e.InnerException;
-                Debug.Output("Exception: " + inner.GetType().Name + ": " + inner.Message + " " + inner.StackTrace?.Split('\n')[0].Trim());
+                LogException(e.InnerException);
                 return true;
             }
             if (r is IEnumerator e2 && target is MonoBehaviour mb) StartRoutine(mb, e2, null);
             return true;
+        }
+
+        static void LogException(Exception e)
+        {
+            Debug.Output("Exception: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n')[0].Trim());
         }
 
         // ---- inspector fields ----
@@ -216,6 +220,9 @@ namespace UnityEngine
 
         // ---- Invoke and coroutines ----
 
+        /// <summary>Answers of a stand-in service (an ad's result), given on the next frame.</summary>
+        internal static readonly List<Action> nextFrame = new List<Action>();
+
         internal static void AddInvoke(MonoBehaviour target, string method, float delay)
         {
             invokes.Add(new PendingInvoke { target = target, method = method, due = Time.time + delay, order = invokeOrder++ });
@@ -241,7 +248,11 @@ namespace UnityEngine
             while (!c.stopped && c.stack.Count > 0)
             {
                 IEnumerator top = c.stack.Peek();
-                if (!top.MoveNext()) { c.stack.Pop(); continue; }
+                bool more;
+                // As in the engine, an exception is logged once and ends the coroutine.
+                try { more = top.MoveNext(); }
+                catch (Exception e) { LogException(e); break; }
+                if (!more) { c.stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator inner) { c.stack.Push(inner); continue; }
                 if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
@@ -367,7 +378,7 @@ namespace UnityEngine
         {
             // As on quitting, every object is disabled (OnDisable) and destroyed.
             foreach (GameObject g in objects.Where(g => g.transform.parentT == null).ToList()) DestroyNow(g);
-            objects.Clear(); invokes.Clear(); routines.Clear(); destroys.Clear(); sceneInstances.Clear();
+            objects.Clear(); invokes.Clear(); routines.Clear(); destroys.Clear(); sceneInstances.Clear(); nextFrame.Clear();
             pendingLevel = null;
             Scene.Clear();
             Time.Reset();
@@ -413,6 +424,12 @@ namespace UnityEngine
                     }
                     Call(b, "Update");
                 }
+            foreach (Action a in nextFrame.ToList())
+            {
+                nextFrame.Remove(a);
+                try { a(); }
+                catch (Exception e) { LogException(e); }
+            }
             while (true)
             {
                 PendingInvoke next = invokes.Where(i => i.due <= Time.time).OrderBy(i => i.due).ThenBy(i => i.order).FirstOrDefault();
