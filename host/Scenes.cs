@@ -32,7 +32,7 @@ public static class Scenes
         ["BattleActionControoler.rankColor"] = 4, ["BattleActionControoler.targetColor"] = 3, ["BattleView.tmpHP"] = 2,
         ["ButtonContooler.torajyarObjOpenVec"] = 2, ["ItemIcon.pickColor"] = 2,
         ["BattleView.HPtext"] = 2, ["BattleView.HPBar"] = 4, ["BattleView.RageBar"] = 2, ["BattleView.battleViewText"] = 4,
-        ["BattleView.gurdGuide"] = 4, ["BattleView.bloodLabel"] = 2, ["BattleView.gametext"] = 4, ["BattleView.characterText"] = 2,
+        ["BattleView.gurdGuide"] = 4, ["BattleView.bloodLabel"] = 2, ["BattleView.gametext"] = 5, ["BattleView.characterText"] = 2,
         ["BattleView.dangerColor"] = 3, ["BattleView.textPlateColor"] = 8, ["BattleView.damageTextColor"] = 4,
         ["ButtonContooler.choiceButton"] = 4,
         ["itemWindowControoler.itemPlate"] = 3, ["itemWindowControoler.instancePlate"] = Prefab, ["itemWindowControoler.pickIcon"] = Absent,
@@ -131,12 +131,15 @@ public static class Scenes
         BgmPrefab();
         Setting();
         var home = (HomeControoler)EngineLoop.SceneInstance(typeof(HomeControoler));
-        // The map's controller sits on the map window; the perk list and the bandit board sit in
-        // theirs; the camera carries its position and rotation tweens.
+        // The map's controller sits on the map window; the perk list with its slot plate and the
+        // bandit board sit in theirs, and the board hides its own window; the camera carries its
+        // position and rotation tweens.
         home.MapObj.AddComponent<MapControoler>();
         Inside(home.parkWindow, home.ParkWindowObj);
         Inside(home.parkWindow.scrollerController, home.ParkWindowObj);
+        Inside(home.parkWindow.equipParkPlate, home.ParkWindowObj);
         Inside(home.rankerBoard, home.rankerBoarObj);
+        home.rankerBoard.rankerBoardObj = home.rankerBoarObj;
         home.meinCamera.AddComponent<DOTweenAnimation>();
         home.meinCamera.AddComponent<DOTweenAnimation>();
         for (int i = 0; i < 2; i++) Inside(home.bageText[i], home.bage[i]);
@@ -170,7 +173,8 @@ public static class Scenes
         Hold(typeof(SoundController), typeof(LeaderBoardController), typeof(bugScpiot), typeof(ScreenShot), typeof(CameraRect));
     }
 
-    /// <summary>The tutorial and talk labels sit in their windows (Home and Battle).</summary>
+    /// <summary>The tutorial and talk labels sit in their windows, the item plates' labels on their
+    /// buttons (Home and Battle).</summary>
     static void Windows()
     {
         var tutorial = (TyutorealControoler)EngineLoop.SceneInstance(typeof(TyutorealControoler));
@@ -180,6 +184,8 @@ public static class Scenes
         YesNo();
         var buttons = (ButtonContooler)EngineLoop.SceneInstance(typeof(ButtonContooler));
         foreach (var button in buttons.choiceButton) Inside(button, buttons.buttonObj);
+        var items = (itemWindowControoler)EngineLoop.SceneInstance(typeof(itemWindowControoler));
+        foreach (ItemPlate plate in items.itemPlate) Inside(plate.buttonLabel, plate.buttonObj);
     }
 
     /// <summary>The dialog's plain text sits in textObj[0]; the character's text box textObj[1]
@@ -222,6 +228,7 @@ public static class Scenes
         foreach (string w in new[] { "BattleView.gurdGuide", "BattleView.bloodLabel", "BattleView.gametext", "BattleActionControoler.stageIcon",
             "SettingManerger.light" })
             for (int i = 0; i < 4; i++) s[w + i] = Inactive;
+        s["BattleView.gametext4"] = Inactive;
         BgmPrefab();
         Setting();
         var view = (BattleView)EngineLoop.SceneInstance(typeof(BattleView));

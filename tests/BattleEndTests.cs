@@ -22,6 +22,12 @@ public class BattleEndTests
     {
         Play.ToBattle(charm: NoFirstStrike, weapon: Play.Greatsword);
         Play.Then("ButtonContooler.Button 3", "wait 4");
+        return WinRoom();
+    }
+
+    /// <summary>From the command panel, beats this opponent and every one waiting in line.</summary>
+    static List<string> WinRoom()
+    {
         var shown = Hit();
         while (Choice(shown, 0) == "与下一个对手战斗")
         {
@@ -250,18 +256,35 @@ public class BattleEndTests
     }
 
     [Fact]
-    public void TheExtraDungeonCountsBattlesToTheNextFloor()
+    public void TheExtraDungeonOpensAfterTheEndingAndCountsBattlesToItsFloorBoss()
     {
         Play.ToHome();
         PlayerPrefs.SetInt("EndingFlg", 1);
+        PlayerPrefs.SetInt("ExtraDungeonCleaerCount", 5);
+        PlayerPrefs.SetString("ItemData1", Play.Greatsword);
+        PlayerPrefs.SetInt("UnitItem0_0", 1);
+        PlayerPrefs.SetString("ItemData0", NoFirstStrike);
+        PlayerPrefs.SetInt("UnitItem0_2", 0);
         PlayerPrefs.SetString("GetLoginBunasTime", DateTime.Now.Ticks.ToString());
         for (int n = 2; n <= 5; n++) PlayerPrefs.SetInt("TrainingTyutorealFlg" + n, 1);
         Play.ReloadHome();
-        Play.Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.ExtraDungeon", "YesNoButtonControoler.Button1", "wait 1.2");
+        var shown = Play.Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.ExtraDungeon", "show");
+        Assert.Equal("<color=#ffdd88>王室墓地</color>\\n要前去探索吗？\\n\\n推荐等级:100以上", Play.Text(shown, "YesNoButtonControoler/textObj0/text"));
+        Play.Then("YesNoButtonControoler.Button1", "wait 1.2");
         Assert.True(GlobalParam.ExtraDungeonFlg);
-        Assert.Equal("地下0层\\n到下层为止 0/5", Play.Text(Play.Then("show"), "BattleView/bossAppearRangeObj/dungeonClearLabel"));
-        // Down there the bandits are level 60 give or take their own offset (unless the first room holds a chest).
-        Assert.True(GlobalParam.eventID == 1 || EnemyDataBuilder.tmpNPCLevel >= 58);
+        Assert.Equal("地下5层\\n到下层为止 0/6", Play.Text(Play.Then("show"), "BattleView/bossAppearRangeObj/dungeonClearLabel"));
+        // Down there the bandits are level 60 give or take their own offset.
+        Assert.InRange(EnemyDataBuilder.tmpNPCLevel, 58, 80);
+        Play.Then("ButtonContooler.Button 3", "wait 4");
+        Assert.Equal("继续探索", Choice(WinRoom(), 0));
+        // One battle short of the floor, exploring on brings its boss with his intro.
+        GlobalParam.battleCount = 5;
+        Play.Then("ButtonContooler.Button 0", "wait 1.2");
+        Assert.True(EngineLoop.ActiveComponents(typeof(BattleView)).Cast<BattleView>().Single().gametext[4].activeSelf);
+        Play.Until(() => Play.Shown("ButtonContooler/buttonObj/choiceButton0") == "攻击");
+        shown = WinRoom();
+        Assert.Equal(("进入下一层", "返回王都"), (Choice(shown, 0), Choice(shown, 3)));
+        Assert.Equal(6, PlayerPrefs.GetInt("ExtraDungeonCleaerCount"));
         Play.NoException();
     }
 

@@ -43,7 +43,7 @@ public class BattleTests
         var shown = Play.Then("ButtonContooler.Button 0", "wait 1.1", "show");
         Assert.Equal(GlobalParam.NPCName + "的持有物", Play.Text(shown, "itemWindowControoler/titleText"));
         shown = Play.Then("ItemIcon#0.Butto", "show");
-        Assert.Equal("非卖品", Play.Text(shown, "itemWindowControoler/itemPlate0/buttonLabel"));
+        Assert.Equal("非卖品", Play.Text(shown, "itemWindowControoler/itemPlate0/buttonObj/buttonLabel"));
         int last = GetState.NPCHaveItemDataList.Count - 2;
         shown = Play.Then("ItemIcon#" + last + ".Butto", "show");
         string label = shown.Last(l => l.Contains("/buttonLabel: "));
@@ -81,7 +81,7 @@ public class BattleTests
         Assert.Null(Play.Text(shown, "itemWindowControoler/ItemGetButton"));
         shown = Play.Then("ItemIcon#0.Butto", "show");
         Assert.StartsWith("Lv.", Play.Text(shown, "itemWindowControoler/itemPlate0/itemNameLabel"));
-        Assert.Null(Play.Text(shown, "itemWindowControoler/itemPlate0/buttonLabel"));
+        Assert.Null(Play.Text(shown, "itemWindowControoler/itemPlate0/buttonObj/buttonLabel"));
         // While it is open the choices are ignored.
         Play.Then("ButtonContooler.Button 3", "wait 1.5");
         Assert.Equal(GlobalParam.STEP.EVENT, GlobalParam.nowStep);
