@@ -1,7 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>How a battle ends and what follows (J14-J30).</summary>
+/// <summary>How a battle ends and what follows: winning, loot, losing and its video or share, escape and mercy,
+/// chests, items in battle, the bandit boss, the extra dungeon and the battle tutorials.</summary>
 public class BattleEndTests
 {
 
@@ -104,15 +105,12 @@ public class BattleEndTests
     }
 
     [Fact]
-    public void ReturningHomeAfterALossTakesGoldThere()
+    public void AfterALossTheWayLeadsBackHome()
     {
         Play.ToBattle(charm: NoFirstStrike);
-        PlayerPrefs.SetInt("HaveGold", 1000);
         Play.Then("ButtonContooler.Button 3", "wait 4");
         Play.LoseFight();
         Assert.Contains("[scene] Home", Play.Then("ButtonContooler.Button 0", "wait 1.2"));
-        Assert.InRange(PlayerPrefs.GetInt("HaveGold"), 350, 840);
-        Assert.Equal(0, PlayerPrefs.GetInt("BattleLoseFlg"));
         Assert.Equal(0, GlobalParam.battleCount);
     }
 
@@ -134,23 +132,26 @@ public class BattleEndTests
     }
 
     [Fact]
-    public void AWeakenedEnemyCanBeLetGo()
+    public void AWeakenedEnemyCanBeLetGoOrRefuses()
     {
+        // With seed 1 the mercy roll lets him go.
         Play.ToBattle(charm: NoFirstStrike);
         Play.Then("ButtonContooler.Button 3", "wait 4");
         GlobalParam.nowHP[1] = GlobalParam.maxHP[1] / 4;
+        Assert.Equal(GlobalParam.NPCName + "被你放走了", Play.Text(Play.Then("ButtonContooler.Button 1", "show"), "BattleView/arrartWindow"));
+        Assert.Equal(1, PlayerPrefs.GetInt("GiftMissonProgress1"));
+        Play.Then("wait 4");
+        Assert.Equal(1, GlobalParam.enemyKillCount);
+        // With seed 3 he refuses and the fight goes on.
+        Play.Seed = 3;
+        try { Play.ToBattle(charm: NoFirstStrike); }
+        finally { Play.Seed = 1; }
+        Play.Then("ButtonContooler.Button 3", "wait 4");
+        GlobalParam.nowHP[1] = GlobalParam.maxHP[1] / 4;
         var shown = Play.Then("ButtonContooler.Button 1", "show");
-        if (Play.Text(shown, "BattleView/arrartWindow") == GlobalParam.NPCName + "被你放走了")
-        {
-            Assert.Equal(1, PlayerPrefs.GetInt("GiftMissonProgress1"));
-            Play.Then("wait 4");
-            Assert.Equal(1, GlobalParam.enemyKillCount);
-        }
-        else
-        {
-            Assert.Equal(EventData.NPCTalkDatas0Jp[NPCData.NPCBaseDatas[EnemyDataBuilder.npcID, 15], 6].Replace("\n", "\\n"), Play.Text(shown, "TalkControoler/textWindow/text"));
-            Assert.Equal(0, GlobalParam.enemyKillCount);
-        }
+        Assert.Equal(EventData.NPCTalkDatas0Jp[NPCData.NPCBaseDatas[EnemyDataBuilder.npcID, 15], 6].Replace("\n", "\\n"), Play.Text(shown, "TalkControoler/textWindow/text"));
+        Play.Then("wait 2");
+        Assert.Equal((0, GlobalParam.STEP.BATTLE), (GlobalParam.enemyKillCount, GlobalParam.nowStep));
     }
 
     [Fact]
@@ -273,14 +274,15 @@ public class BattleEndTests
         Play.Then("YesNoButtonControoler.Button1", "wait 1.2");
         Assert.True(GlobalParam.ExtraDungeonFlg);
         Assert.Equal("地下5层\\n到下层为止 0/6", Play.Text(Play.Then("show"), "BattleView/bossAppearRangeObj/dungeonClearLabel"));
-        // Down there the bandits are level 60 give or take their own offset.
-        Assert.InRange(EnemyDataBuilder.tmpNPCLevel, 58, 80);
+        // Down there the bandits are level 60 plus the floor and their own offset; the boss ten more.
+        Assert.Equal(65 + NPCData.NPCBaseDatas[EnemyDataBuilder.npcID, 1], EnemyDataBuilder.tmpNPCLevel);
         Play.Then("ButtonContooler.Button 3", "wait 4");
         Assert.Equal("继续探索", Choice(WinRoom(), 0));
         // One battle short of the floor, exploring on brings its boss with his intro.
         GlobalParam.battleCount = 5;
         Play.Then("ButtonContooler.Button 0", "wait 1.2");
         Assert.True(EngineLoop.ActiveComponents(typeof(BattleView)).Cast<BattleView>().Single().gametext[4].activeSelf);
+        Assert.Equal(75 + NPCData.NPCBaseDatas[EnemyDataBuilder.npcID, 1], EnemyDataBuilder.tmpNPCLevel);
         Play.Until(() => Play.Shown("ButtonContooler/buttonObj/choiceButton0") == "攻击");
         shown = WinRoom();
         Assert.Equal(("进入下一层", "返回王都"), (Choice(shown, 0), Choice(shown, 3)));

@@ -1,7 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>A battle from the encounter to the rage special (J1-J13).</summary>
+/// <summary>A battle from the encounter to the rage special: the encounter, trade, leaving, looking at the
+/// opponent's items, the assault and the swap, the ring and its ranks, guarding, bleeding and rage.</summary>
 public class BattleTests
 {
 
@@ -208,12 +209,12 @@ public class BattleTests
             GlobalParam.nowRage[0] = GlobalParam.maxRage[0];
             Play.Then("BattleActionControoler.DorageButton", "wait 4");
             int num = GetState.GetRageSkillNum(skill, 1, 0);
-            switch (ParkData.RageSkillDatas[skill, 0])
+            switch (skill)
             {
-                case 1: Assert.Equal(10 + GlobalParam.maxHP[0] * num / 100, GlobalParam.nowHP[0]); break;
-                case 2: Assert.Equal(50 - GlobalParam.maxRage[0] * num / 100, GlobalParam.nowRage[1]); break;
-                case 3: Assert.Equal((num, ParkData.RageSkillDatas[skill, 4]), (GlobalParam.DEFUP[0, 0], GlobalParam.DEFUP[0, 1])); break;
-                case 4: Assert.Equal((num, ParkData.RageSkillDatas[skill, 4]), (GlobalParam.ATKUP[0, 0], GlobalParam.ATKUP[0, 1])); break;
+                case 0: Assert.Equal(10 + GlobalParam.maxHP[0] * num / 100, GlobalParam.nowHP[0]); break;
+                case 3: Assert.Equal(50 - GlobalParam.maxRage[0] * num / 100, GlobalParam.nowRage[1]); break;
+                case 6: Assert.Equal((num, ParkData.RageSkillDatas[skill, 4]), (GlobalParam.DEFUP[0, 0], GlobalParam.DEFUP[0, 1])); break;
+                case 9: Assert.Equal((num, ParkData.RageSkillDatas[skill, 4]), (GlobalParam.ATKUP[0, 0], GlobalParam.ATKUP[0, 1])); break;
             }
         }
     }

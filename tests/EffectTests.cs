@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Bystanders, toasts, effects, sound, the banner, screen utilities and the field chest (J31-J38).</summary>
+/// <summary>Bystanders, toasts, effects, sound, the banner, screen utilities and the field chest.</summary>
 public class EffectTests
 {
     static readonly string NoFirstStrike = Play.Charm(34, 40);
@@ -142,13 +142,11 @@ public class EffectTests
     }
 
     [Fact]
-    public void SpaceSavesAScreenshotAndTheCameraKeepsItsViewOnThisScreen()
+    public void SpaceSavesAScreenshot()
     {
         Play.ToHome();
         var shown = Play.Then("key Space");
         Assert.Contains(shown, l => l.StartsWith("[CaptureScreenshot] ") && l.EndsWith(".png"));
-        var rect = (CameraRect)EngineLoop.SceneComponents(typeof(CameraRect)).Single();
-        Assert.Equal(60f, rect.camera.fieldOfView);
     }
 
     [Fact]

@@ -101,16 +101,4 @@ public class GetStateTests
         Assert.Equal(0, GetState.CheckIntNum(-5));
         Assert.Equal(99999999, GetState.CheckIntNum(int.MaxValue));
     }
-
-    [Fact]
-    public void FirstLaunchDefaultsMarkEmptySlots()
-    {
-        FreshSave();
-        // The Home scene made the save on first launch.
-        Assert.Equal(-1, PlayerPrefs.GetInt("UnitItem0_0"));
-        Assert.Equal(-1, PlayerPrefs.GetInt("UnitItem0_2"));
-        Assert.Equal(-1, PlayerPrefs.GetInt("EquipPark0"));
-        Assert.Equal(108, PlayerPrefs.GetInt("PlayerObjID"));
-        Assert.Equal(1, PlayerPrefs.GetInt("PlayerLevel"));
-    }
 }

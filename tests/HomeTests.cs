@@ -23,8 +23,10 @@ public class HomeTests
     public void ALostBattleCostsGoldAndUnequippedItemsOnTheNextVisit()
     {
         Play.ToHome();
+        // The bag device at level 10 makes thirty slots, all filled.
+        PlayerPrefs.SetInt("DevelopPower33", 10);
         int[] record = { 0, 12, 0, 6, 0, 1, -1, -1, -1, -1, -1, -1, 0, 0, 12, 0, 1 };
-        for (int i = 0; i < 20; i++) GetState.SetGetItemData(record, i, false);
+        for (int i = 0; i < 30; i++) GetState.SetGetItemData(record, i, false);
         PlayerPrefs.SetInt("UnitItem0_0", 3);
         PlayerPrefs.SetInt("HaveGold", 1000);
         PlayerPrefs.SetInt("BattleLoseFlg", 1);
@@ -32,7 +34,9 @@ public class HomeTests
         Assert.Equal(0, PlayerPrefs.GetInt("BattleLoseFlg"));
         Assert.InRange(PlayerPrefs.GetInt("HaveGold"), 350, 840);
         Assert.True(PlayerPrefs.HasKey("ItemData3"));
-        Assert.InRange(Enumerable.Range(0, 20).Count(i => PlayerPrefs.HasKey("ItemData" + i)), 10, 19);
+        Assert.InRange(Enumerable.Range(0, 30).Count(i => PlayerPrefs.HasKey("ItemData" + i)), 20, 29);
+        // With seed 1 a try lands in the device's slots.
+        Assert.Contains(Enumerable.Range(20, 10), i => !PlayerPrefs.HasKey("ItemData" + i));
         // Applied once: the next visit takes nothing more.
         int gold = PlayerPrefs.GetInt("HaveGold");
         Play.Then("HomeControoler.CloseLogionButton");
@@ -231,11 +235,11 @@ public class HomeTests
         Play.Then("SoundController.SoundSwich");
         Assert.Equal("Off", PlayerPrefs.GetString("Sound"));
         PlayerPrefs.SetInt("ExtraDungeonCleaerCount", 7);
-        Assert.Contains("[GooglePlay] connected", Play.Then("LeaderBoardController.ShowRanking"));
+        // The first tap signs in, the second posts the extra dungeon's clear count.
+        Play.Then("LeaderBoardController.ShowRanking");
         Assert.Equal(1, PlayerPrefs.GetInt("Sinin"));
-        var shown = Play.Then("LeaderBoardController.ShowRanking");
-        Assert.Contains("[GooglePlay] score extra_dungeon 7", shown);
-        Assert.Contains("[GooglePlay] leaderboards", shown);
+        Play.Then("LeaderBoardController.ShowRanking");
+        Assert.Equal(7, SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.scores["extra_dungeon"]);
         Play.Then("bugScpiot.SPGet", "bugScpiot.ReserGold", "bugScpiot.GoldGet");
         Assert.Equal((1000, 0, 1000300), (PlayerPrefs.GetInt("SpecialPoints"), PlayerPrefs.GetInt("HaveGold"), GlobalParam.haveGold));
         Assert.Contains("[scene] Opning", Play.Then("bugScpiot.DetaReset", "wait 0.2"));

@@ -87,7 +87,6 @@ static class Play
             "wait 3", "HomeControoler.CloseGatyaWindow", "YesNoButtonControoler.Button2", "wait 1", "ButtonContooler.Button 3", "wait 1.5");
     }
 
-    /// <summary>From Home with every battle tutorial seen, into the first battle of a mission.</summary>
     /// <summary>A charm with abilities, for the sub slot: pairs of (ability id, value).</summary>
     public static string Charm(params int[] abilities)
     {
