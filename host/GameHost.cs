@@ -24,7 +24,6 @@ public static class GameHost
     {
         EngineLoop.Reset();
         Application.persistentDataPath = saveDir;
-        PlayerPrefs.Reload();
         if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
         EngineLoop.SceneBuilder = Scenes.Build;
         Guard(() => EngineLoop.LoadSceneNow("Home"));
@@ -36,7 +35,7 @@ public static class GameHost
     public static void Run(string line)
     {
         line = line.Trim();
-        if (line.Length == 0 || line.StartsWith("#")) return;
+        if (line.Length == 0) return;
         Debug.Output("> " + line);
         string[] words = line.Split(' ', 2);
         string rest = words.Length > 1 ? words[1] : "";
@@ -104,7 +103,7 @@ public static class GameHost
         Type type = game.GetTypes().FirstOrDefault(t => t.Name == typeName);
         if (type == null) { Debug.Output("unknown command: " + target); return; }
         string[] args = rest.Length == 0 ? new string[0] : rest.Split(' ');
-        MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+        MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .FirstOrDefault(x => x.Name == target.Substring(dot + 1) && x.GetParameters().Length == args.Length);
         if (m == null) { Debug.Output("no method " + target + " with " + args.Length + " arguments"); return; }
         object instance = null;

@@ -20,10 +20,9 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         /// <summary>The last state asked for.</summary>
         public string state = "";
-        public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void Play(string stateName) { state = stateName; }
         public void PlayInFixedTime(string stateName, int layer, float fixedTime) { state = stateName; }
-        public void SetBool(string parameter, bool value) { bools[parameter] = value; }
+        public void SetBool(string parameter, bool value) { }
     }
 
     public class AudioClip : Object { }
@@ -32,12 +31,11 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool mute;
-        public bool isPlaying;
         /// <summary>The last clip played by PlayOneShot.</summary>
         public AudioClip lastOneShot;
         public void PlayOneShot(AudioClip c) { lastOneShot = c; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
     public class AudioListener : Behaviour { }
 

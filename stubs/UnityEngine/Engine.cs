@@ -42,12 +42,11 @@ namespace UnityEngine
         static System.Random generator = new System.Random();
         public static void InitState(int seed) { generator = new System.Random(seed); }
 
-        /// <summary>max excluded; min when both are equal; (max, min] when they are reversed.</summary>
+        /// <summary>max excluded; min when both are equal.</summary>
         public static int Range(int min, int max)
         {
             if (min == max) return min;
-            if (min < max) return min + generator.Next(max - min);
-            return max + 1 + generator.Next(min - max);
+            return min + generator.Next(max - min);
         }
 
         /// <summary>Both ends included; the bounds may be reversed.</summary>
@@ -174,7 +173,5 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
-        /// <summary>Reads the save file again (the host after a change of persistentDataPath).</summary>
-        public static void Reload() { values = null; }
     }
 }

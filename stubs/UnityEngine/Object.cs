@@ -57,7 +57,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("GameObject") { }
         public GameObject(string name) : this(name, null, true) { }
         internal GameObject(string name, Transform parent, bool active)
         {
@@ -228,7 +227,7 @@ namespace UnityEngine
                 else if (!was && now) EngineLoop.Activate(gameObject);
             }
         }
-        public Transform root { get { return parentT == null ? this : parentT.root; } }
+        internal Transform root { get { return parentT == null ? this : parentT.root; } }
 
         public Vector3 position
         {
