@@ -236,10 +236,7 @@ public class BattleEndTests
     [Fact]
     public void TheBanditBossComesLateInTheDungeonWithHisIntro()
     {
-        Play.ToHome();
-        PlayerPrefs.SetString("GetLoginBunasTime", DateTime.Now.Ticks.ToString());
-        for (int n = 2; n <= 5; n++) PlayerPrefs.SetInt("TrainingTyutorealFlg" + n, 1);
-        Play.ReloadHome();
+        Play.ReadyForBattle();
         // Thirty battles into the dungeon, the boss is sure to appear.
         GlobalParam.battleCount = 30;
         Play.ToMission();
@@ -259,16 +256,11 @@ public class BattleEndTests
     [Fact]
     public void TheExtraDungeonOpensAfterTheEndingAndCountsBattlesToItsFloorBoss()
     {
-        Play.ToHome();
-        PlayerPrefs.SetInt("EndingFlg", 1);
-        PlayerPrefs.SetInt("ExtraDungeonCleaerCount", 5);
-        PlayerPrefs.SetString("ItemData1", Play.Greatsword);
-        PlayerPrefs.SetInt("UnitItem0_0", 1);
-        PlayerPrefs.SetString("ItemData0", NoFirstStrike);
-        PlayerPrefs.SetInt("UnitItem0_2", 0);
-        PlayerPrefs.SetString("GetLoginBunasTime", DateTime.Now.Ticks.ToString());
-        for (int n = 2; n <= 5; n++) PlayerPrefs.SetInt("TrainingTyutorealFlg" + n, 1);
-        Play.ReloadHome();
+        Play.ReadyForBattle(NoFirstStrike, Play.Greatsword, () =>
+        {
+            PlayerPrefs.SetInt("EndingFlg", 1);
+            PlayerPrefs.SetInt("ExtraDungeonCleaerCount", 5);
+        });
         var shown = Play.Then("HomeControoler.OpenMapWindow", "wait 1.1", "MapControoler.ExtraDungeon", "show");
         Assert.Equal("<color=#ffdd88>王室墓地</color>\\n要前去探索吗？\\n\\n推荐等级:100以上", Play.Text(shown, "YesNoButtonControoler/textObj0/text"));
         Play.Then("YesNoButtonControoler.Button1", "wait 1.2");

@@ -102,6 +102,14 @@ static class Play
     /// setup runs on the save first (gear, stats, bag).</summary>
     public static List<string> ToBattle(string charm = null, string weapon = null, Action setup = null, int area = 0, int dungeon = 0)
     {
+        ReadyForBattle(charm, weapon, setup);
+        return ToMission(area, dungeon);
+    }
+
+    /// <summary>Home again after the first visit, with the day's login bonus taken, every battle
+    /// tutorial seen, the gear worn and setup run on the save.</summary>
+    public static void ReadyForBattle(string charm = null, string weapon = null, Action setup = null)
+    {
         ToHome();
         if (weapon != null)
         {
@@ -117,7 +125,6 @@ static class Play
         }
         setup?.Invoke();
         ReloadHome();
-        return ToMission(area, dungeon);
     }
 
     /// <summary>The last text that show printed for that object path, or null.</summary>
