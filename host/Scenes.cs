@@ -227,8 +227,7 @@ public static class Scenes
         for (int i = 0; i < 8; i++) s["BattleControoler.rageSkillEff" + i] = Prefab;
         foreach (string w in new[] { "BattleView.gurdGuide", "BattleView.bloodLabel", "BattleView.gametext", "BattleActionControoler.stageIcon",
             "SettingManerger.light" })
-            for (int i = 0; i < 4; i++) s[w + i] = Inactive;
-        s["BattleView.gametext4"] = Inactive;
+            for (int i = 0; i < (int)Common[w]; i++) s[w + i] = Inactive;
         BgmPrefab();
         Setting();
         var view = (BattleView)EngineLoop.SceneInstance(typeof(BattleView));
