@@ -82,7 +82,7 @@ public static class GameHost
         catch (Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-            Debug.Output("Exception: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim());
+            EngineLoop.LogException(e);
         }
     }
 

@@ -132,7 +132,8 @@ namespace UnityEngine
             return true;
         }
 
-        static void LogException(Exception e)
+        /// <summary>Prints an exception as the engine logs it (also the host's, for a command).</summary>
+        public static void LogException(Exception e)
         {
             Debug.Output("Exception: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n')[0].Trim());
         }
