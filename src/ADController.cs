@@ -155,6 +155,7 @@ public class ADController : MonoBehaviour {
         }
         else
         {
+            adMovierShow = false;
             GlobalParam.windowOpenFlg [0] = false;
         }
     }

@@ -1562,17 +1562,22 @@ public class BattleActionControoler : MonoBehaviour
 				break;
 			case 2://相手のRAGEを減らす
 				if(GlobalParam.doRageUnitIndex == 1){
-					// Only the lower end is left unclamped here; the upper clamp to maxRage is the
-					// only bound applied.
+					// The rage is kept between 0 and maxRage.
 					GlobalParam.nowRage[0] -= GlobalParam.maxRage[GlobalParam.doRageUnitIndex] * GetState.GetRageSkillNum(GlobalParam.rageSkillID[GlobalParam.doRageUnitIndex],GlobalParam.rageSkillLevel[GlobalParam.doRageUnitIndex],GlobalParam.doRageUnitIndex) / 100;
 					if(GlobalParam.nowRage[0] > GlobalParam.maxRage[0] ){
 						GlobalParam.nowRage[0] = GlobalParam.maxRage[0];
+					}
+					if(GlobalParam.nowRage[0] < 0 ){
+						GlobalParam.nowRage[0] = 0;
 					}
 					setting.battleView.ShowRageBar(0);
 				}else{
 					GlobalParam.nowRage[1] -= GlobalParam.maxRage[GlobalParam.doRageUnitIndex] * GetState.GetRageSkillNum(GlobalParam.rageSkillID[GlobalParam.doRageUnitIndex],GlobalParam.rageSkillLevel[GlobalParam.doRageUnitIndex],GlobalParam.doRageUnitIndex) / 100;
 					if(GlobalParam.nowRage[1] > GlobalParam.maxRage[1] ){
 						GlobalParam.nowRage[1] = GlobalParam.maxRage[1];
+					}
+					if(GlobalParam.nowRage[1] < 0 ){
+						GlobalParam.nowRage[1] = 0;
 					}
 					setting.battleView.ShowRageBar(1);
 				}

@@ -78,7 +78,6 @@ public class BattleControoler : MonoBehaviour {
 					setting.battleView.bossAppearRangeObj.SetActive(false);
 				}
 			}
-            BattleDataFlgReset();
             if (GlobalParam.enemyFarstAttackFlg)
             {
                 // When the enemy strikes first, the event phase is skipped: after a talk and two
@@ -89,6 +88,7 @@ public class BattleControoler : MonoBehaviour {
             {
                 GlobalParam.nextStep = GlobalParam.STEP.EVENT;//battle
             }
+            BattleDataFlgReset();
             GetState.GetPlayerStatsu();
             GetState.GetItemData(-1, true, -1);
             GlobalParam.enemyKillCount = 0;

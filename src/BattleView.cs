@@ -209,15 +209,20 @@ public class BattleView : MonoBehaviour
     /// </summary>
     public void StartHideHitcount()
     {
-        Invoke("HideHitCount", 0.05f);
+        Invoke("HideHitText", 0.05f);
         Invoke("ShowHitCount", 0.1f);
-        Invoke("HideHitCount", 0.15f);
+        Invoke("HideHitText", 0.15f);
         Invoke("ShowHitCount", 0.2f);
-        Invoke("HideHitCount",0.25f);
+        Invoke("HideHitText",0.25f);
         Invoke("ShowHitCount", 0.3f);
-        Invoke("HideHitCount", 0.35f);
+        Invoke("HideHitText", 0.35f);
         Invoke("ShowHitCount", 0.4f);
         Invoke("HideHitCount", 2f);
+    }
+
+    void HideHitText()
+    {
+        hitText.gameObject.SetActive(false);
     }
 
     void HideHitCount()
@@ -469,8 +474,8 @@ public class BattleView : MonoBehaviour
                 if (num != -1)
                 {
                     // Heal numbers only appear for positive amounts, but the heal effect still
-                    // plays for 0. Both are destroyed after 2 s. Heal text rises straight up at
-                    // the same speed for either side.
+                    // plays for 0 and -1. Both are destroyed after 2 s. Heal text rises straight
+                    // up at the same speed for either side.
                     if (num > 0)
                     {
                         GameObject obj1 = Instantiate(healText, targetPos, damageCanvas.transform.rotation);
@@ -489,7 +494,7 @@ public class BattleView : MonoBehaviour
                         }
                         Destroy(obj1, 2.0f);
                     }
-
+                }
                     if (playerFlg)
                     {
                         targetPos = new Vector3(targetPos.x + 0.25f, targetPos.y, targetPos.z + 0.25f);
@@ -500,7 +505,6 @@ public class BattleView : MonoBehaviour
                     }
                     GameObject obj2 = Instantiate(healEff,targetPos, bloodEff.transform.rotation);
                     Destroy(obj2, 2.0f);
-                }
                 break;
         }
     }

@@ -130,7 +130,7 @@ public class DevelopItemPlate : MonoBehaviour {
 					&&PlayerPrefs.GetInt ("DevelopPower" + developID) != 0)
 				{
 					str += "\n<color=#ffe7bd>" + (PlayerPrefs.GetInt ("DevelopPower" + developID) * ItemData.DeveropItemDatas [developID, 8]) + "%</color> → <color=#ffe7bd>" 
-														+ ((PlayerPrefs.GetInt ("DevelopPower" + developID)+1) * ItemData.DeveropItemDatas [77, 8]) + "%</color>";
+														+ ((PlayerPrefs.GetInt ("DevelopPower" + developID)+1) * ItemData.DeveropItemDatas [developID, 8]) + "%</color>";
 				}
 			}
 			else if (ItemData.DeveropItemDatas [developID, 7] > PlayerPrefs.GetInt ("DevelopPower" + developID) 

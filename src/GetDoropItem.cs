@@ -133,14 +133,18 @@ public class GetDoropItem : MonoBehaviour {
 
 
 	public static int lastBuildListMissionID = -1;
+	static int lastBuildBattleCount = -1;
+	static bool lastBuildExtraDungeonFlg;
 	public static int DropItemCheck(int missionID,int rearty,int itemType,int itemListID)
 	{
-		// Lists are cached per mission ID. A change of battle count or extra dungeon state within
-		// the same mission does not rebuild them.
-		if(lastBuildListMissionID != missionID)
+		// Lists are cached per mission ID, battle count and extra dungeon state, which BuildList
+		// reads.
+		if(lastBuildListMissionID != missionID || lastBuildBattleCount != GlobalParam.battleCount || lastBuildExtraDungeonFlg != GlobalParam.ExtraDungeonFlg)
 		{
 			BuildList(missionID,itemType,itemListID);
 			lastBuildListMissionID = missionID;
+			lastBuildBattleCount = GlobalParam.battleCount;
+			lastBuildExtraDungeonFlg = GlobalParam.ExtraDungeonFlg;
 		}
 
 		var hit = 0;

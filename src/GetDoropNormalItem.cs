@@ -96,6 +96,8 @@ public class GetDoropNormalItem : MonoBehaviour {
 		return getGold;
 	}
 	private static int materiallastBuildListMissionID = -1;
+	private static int materiallastBuildBattleCount = -1;
+	private static bool materiallastBuildExtraDungeonFlg;
 
 	public static void MaterialBuildList(int missionID)
 	{
@@ -143,11 +145,13 @@ public class GetDoropNormalItem : MonoBehaviour {
 	}
 	private static int GetDeveloItemMaterialID(int missionID)
 	{
-		// The material list is cached per mission ID.
-		if(materiallastBuildListMissionID != missionID)
+		// The material list is cached per mission ID, battle count and extra dungeon state.
+		if(materiallastBuildListMissionID != missionID || materiallastBuildBattleCount != GlobalParam.battleCount || materiallastBuildExtraDungeonFlg != GlobalParam.ExtraDungeonFlg)
 		{
 			MaterialBuildList(missionID);
 			materiallastBuildListMissionID = missionID;
+			materiallastBuildBattleCount = GlobalParam.battleCount;
+			materiallastBuildExtraDungeonFlg = GlobalParam.ExtraDungeonFlg;
 		}
 
 		var hit = 0;

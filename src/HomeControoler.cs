@@ -88,10 +88,8 @@ public class HomeControoler : MonoBehaviour {
 
 								// Random.Range with ints excludes the max, so the kept share is 35
 								// to 84 percent. For example, 1000 gold with rate 40 keeps 400.
-								// The product is done in int before dividing and can overflow on
-								// very large gold.
 								int dellRate = Random.Range (35, 85);
-								PlayerPrefs.SetInt ("HaveGold", PlayerPrefs.GetInt ("HaveGold") * dellRate / 100);
+								PlayerPrefs.SetInt ("HaveGold", (int)((long)PlayerPrefs.GetInt ("HaveGold") * dellRate / 100));
 
 								PlayerPrefs.SetInt ("BattleLoseFlg", 0);
 						}

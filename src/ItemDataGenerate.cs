@@ -180,10 +180,10 @@ public class ItemDataGenerate : MonoBehaviour {
 			returnData[i,0] = -1;
 		}
 		
-		if(rearty>0){
+		if(maxAbirty>0){
 
 			for(int i = 0; i < 3; i ++){
-				int roomNum = Random.Range(0,ItemData.AbirtyData.GetLength(0)/4);
+				int roomNum = Random.Range(0,ItemData.AbirtyData.GetLength(1)/4);
 	
 				if(ItemData.AbirtyData[ItemData.ItemDatas[itemBaseID,13],roomNum*4] != -1){
 					
@@ -223,8 +223,7 @@ public class ItemDataGenerate : MonoBehaviour {
 						}
 					
 					// Rarity n allows at most n-1 traits; rarity 1 never gets any, because the
-					// limit is 0 and the loop stops after the first trait-table entry that passes
-					// the duplicate check.
+					// limit is 0 and the loop above is not entered.
 					if(checkableAbirty >= maxAbirty){
 						break;
 					}

@@ -362,6 +362,7 @@ public class ItemPlate : MonoBehaviour {
 			}
 			break;
 		}
+		buttonObj.GetComponent<Button>().colors = colorBlock;
 		// When the removal mode is active, the action button is hidden whatever was set above.
 		if(GlobalParam.itemRemoveFlg == true){
 			buttonObj.SetActive(false);
@@ -579,7 +580,7 @@ public class ItemPlate : MonoBehaviour {
 				if(GlobalParam.langage == 0){
 					ItemWindowControoler.pickIcon.sellLabel.text = "保护中";
 				}else{
-					buttonLabel.text = "No sale";
+					ItemWindowControoler.pickIcon.sellLabel.text = "No sale";
 				}
 				// Locking also removes the item's sell check, so an item selected for sale is
 				// dropped from the selection.

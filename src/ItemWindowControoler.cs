@@ -376,14 +376,10 @@ public class itemWindowControoler : MonoBehaviour {
 					if (GetState.NPCHaveItemDataList [i].ID == -1) {
 						if (GetState.NPCHaveItemDataList [i].ATK == 10000 || GetState.NPCHaveItemDataList [i].ATK == 44)resul = false;
 					}
-					// A normal item is ticked only while the bag count plus the items already
-					// ticked stays below the bag limit. With 18 of 20 held, only two more are
-					// ticked.
-					if (GlobalParam.itemHaveNum + GlobalParam.getCheckItemsCount < GlobalParam.maxHaveItemNum ||resul==false) {
-						GlobalParam.getCheckItems [i] = 0;
-						if (resul == true)GlobalParam.getCheckItemsCount -= 1;
-						result = true;
-					}
+					// Unticking frees bag room, so it needs none.
+					GlobalParam.getCheckItems [i] = 0;
+					if (resul == true)GlobalParam.getCheckItemsCount -= 1;
+					result = true;
 				}
 			}
 		}else{
@@ -395,6 +391,9 @@ public class itemWindowControoler : MonoBehaviour {
 					if (GetState.NPCHaveItemDataList [i].ID == -1) {
 						if (GetState.NPCHaveItemDataList [i].ATK == 10000 || GetState.NPCHaveItemDataList [i].ATK == 44)resul = false;
 					}
+					// A normal item is ticked only while the bag count plus the items already
+					// ticked stays below the bag limit. With 18 of 20 held, only two more are
+					// ticked.
 					if (GlobalParam.itemHaveNum + GlobalParam.getCheckItemsCount < GlobalParam.maxHaveItemNum||resul==false) {
 						GlobalParam.getCheckItems [i] = 1;
 						if (resul == true)GlobalParam.getCheckItemsCount += 1;
@@ -475,7 +474,8 @@ public class itemWindowControoler : MonoBehaviour {
 	public void AllItemCheck(){
 		setting.soundController.SoundPlay (0);
 
-		if (Application.loadedLevelName == "Battle") {
+		// The sell window (type 2) lists the carried items in battle too.
+		if (Application.loadedLevelName == "Battle" && type != 2) {
 			AllItemGet ();
 		} else {
 			ItemIcon[] ItemIcons = gridObj.GetComponentsInChildren<ItemIcon> ();

@@ -273,6 +273,11 @@ public class OpningControoler : MonoBehaviour {
 
 	public void SkipButton(){
 		audio.PlayOneShot (audioClip[0]);
+		// The story's pending line and click timers end here, and taps no longer advance it.
+		CancelInvoke ("InstanceText");
+		CancelInvoke ("ShowText");
+		CancelInvoke ("ClickActiveFlgOn");
+		clickActive = false;
 		TextLabel.gameObject.SetActive (false);
 		EndOpning ();
 	}

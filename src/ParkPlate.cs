@@ -120,7 +120,7 @@ public class ParkPlate : EnhancedScrollerCellView {
                     // is skipped, so its current item can be replaced.
                     for (int i = 0; i < GlobalParam.maxParkNum; i++) {
                         if (i != parkEquipPos) {
-                            if (PlayerPrefs.GetInt ("EquipPark" + i) != -1) {
+                            if (PlayerPrefs.GetInt ("EquipPark" + i) != -1 && PlayerPrefs.HasKey ("EquipPark" + i)) {
                                 int[] data = GetState.GetParkData (PlayerPrefs.GetInt ("EquipPark" + i)); 
                                 if (GetState.haveParkDataList [parkIndex].parkID == data [1]) {
                                     flg = false; 

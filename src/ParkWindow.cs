@@ -41,9 +41,8 @@ public class ParkWindow : MonoBehaviour {
 			}
 		}
 
-		// The label reflects the old type, before _type is applied, so it names the mode the
-		// toggle switches to.
-		if (type == 1) {
+		// The label names the mode the toggle switches to.
+		if (_type == 1) {
 			if (GlobalParam.langage == 0) {
 				parkChangeButtonLabel.text = "装备被动技能";
 			} else {

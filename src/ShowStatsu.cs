@@ -57,8 +57,8 @@ public class ShowStatsu : MonoBehaviour {
 				patkIcon [i].sprite = setting.parkAtlas.sprite [ids [1]];
 				parkFlam [i].color = setting.rarertyColor [ids [0]];
 			}else{
-				// An empty slot keeps its frame's previous colour.
 				patkIcon [i].sprite = noneParkSprite;
+				parkFlam [i].color = setting.rarertyColor [0];
 			}
 		}
 	}

@@ -34,6 +34,8 @@ public class SoundController : MonoBehaviour {
         defaltSEVolum = PlayerPrefs.GetFloat("SEVol") / 100;
 
         bool zeroFlg = false;
+        // The sound button reads the listener whatever the branch below.
+        lisner = Lisner.GetComponent<AudioListener>();
 
 		// When this save state holds, any persistent music object is destroyed and the rest of the
 		// setup below is skipped for this scene.
@@ -62,7 +64,6 @@ public class SoundController : MonoBehaviour {
                 BGMObj = GameObject.FindWithTag("BGMObj").GetComponent<AudioSource>();
             }
 
-            lisner = Lisner.GetComponent<AudioListener>();
             audio = gameObject.GetComponent<AudioSource>();
 
             if (Application.loadedLevelName == "Home")
@@ -236,11 +237,12 @@ public class SoundController : MonoBehaviour {
     {
         if (swich)
         {
+            BGMObj.volume = defaltVolum;
             BGMObj.Play();
         }
         else
         {
-            bgmStopFlg = true;
+            CallBGMStop();
         }
     }
 
@@ -251,6 +253,7 @@ public class SoundController : MonoBehaviour {
     {
         if (swich)
         {
+            BGMObj.volume = defaltVolum;
             BGMObj.Play();
         }
         else

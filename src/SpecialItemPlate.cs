@@ -76,9 +76,10 @@ public class SpecialItemPlate : MonoBehaviour
             System.DateTime datetime = System.DateTime.Parse(timestring);
 
             System.TimeSpan span = System.DateTime.Now - datetime;
+            System.TimeSpan rest = System.TimeSpan.FromHours(1) - span;
 
-            // Hours > 1 means the plate hides only once two full hours have passed.
-            if (span.Hours > 1)
+            // The sale lasts the hour until the items are drawn again; then the plate hides.
+            if (span.TotalHours >= 1)
             {
                 gameObject.SetActive(false);
             }
@@ -86,14 +87,13 @@ public class SpecialItemPlate : MonoBehaviour
             {
                 if (GlobalParam.langage == 0)
                 {
-                    // The label counts down from the minute and second parts, e.g. 10m30s shows
-                    // 50:30.
-                    timeSaleLabel.text = "距离售卖结束\n" + (60 - span.Minutes).ToString("D2") + ":" + (60 - span.Seconds).ToString("D2");
+                    // The label counts down the rest of the hour, e.g. 10m30s shows 49:30.
+                    timeSaleLabel.text = "距离售卖结束\n" + ((int)rest.TotalMinutes).ToString("D2") + ":" + rest.Seconds.ToString("D2");
 
                 }
                 else
                 {
-                    timeSaleLabel.text = "Time Sell\n" + (60 - span.Minutes).ToString("D2") + ":" + (60 - span.Seconds).ToString("D2");
+                    timeSaleLabel.text = "Time Sell\n" + ((int)rest.TotalMinutes).ToString("D2") + ":" + rest.Seconds.ToString("D2");
                 }
             }
 

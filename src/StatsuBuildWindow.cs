@@ -240,12 +240,12 @@ public class StatsuBuildWindow : MonoBehaviour {
     public void AddParamButton(int num)
     {
         // 調整制限値を超えるとき
-        if(PlayerPrefs.GetInt("PlayerLevel") + addLevel > GlobalParam.playerMaxLevel && needTotalGold >= 0)
+        if(PlayerPrefs.GetInt("PlayerLevel") + addLevel >= GlobalParam.playerMaxLevel && needTotalGold >= 0)
         {
             setting.battleView.ShowArrart(4);
         }
         // レベルパラメータが上限値を超えるとき
-        else if (PlayerPrefs.GetInt("PlayerParam" + num + "_" + unitIndex) + addParam[num] > 99)
+        else if (PlayerPrefs.GetInt("PlayerParam" + num + "_" + unitIndex) + addParam[num] >= 99)
         {
             setting.battleView.ShowArrart(23);
         }

@@ -143,6 +143,8 @@ public class TalkControoler : MonoBehaviour {
         // conversation ends.
         type = _type;
         nowID = id;
+        // A hide left by a single-line talk would close this conversation.
+        CancelInvoke("HideText");
         switch (type) {
             case 0:
                 tmpStr = EventData.RankerInfoText;

@@ -237,10 +237,10 @@ public class TyutorealControoler : MonoBehaviour
                 break;
         }
 
-        // Restores the step saved on open. The input lock is released 1s later, so the closing tap
-        // doesn't reach the choice buttons.
+        // Restores the step saved on open. The input lock is released 1s of real time later, so the
+        // closing tap doesn't reach the choice buttons.
         GlobalParam.nowStep = tmpStep;
-        Invoke("Off",1f);
+        Invoke("Off",Time.timeScale);
         textWindow.SetActive(false);
     }
 
@@ -303,7 +303,8 @@ public class TyutorealControoler : MonoBehaviour
                 }
                 else
                 {
-                    TextLabel.text = TyutorealTextEN[num, 0];
+                    // The English rows do not follow the tutorial IDs, so the same rows are shown.
+                    TextLabel.text = TyutorealTextJP[num, 0];
                 }
             }
 

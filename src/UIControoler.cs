@@ -65,9 +65,11 @@ public class UIControoler : MonoBehaviour {
 				if(setting.ItemWindowControoler.type == 10 || setting.ItemWindowControoler.type == 11){
 					switch(setting.ItemWindowControoler.itemBoxType){
 						case 2:
+							GlobalParam.windowOpenFlg[0] = true;
 							OpenItemBoxWindow(10,0);
 							break;
 						case 3:
+							GlobalParam.windowOpenFlg[0] = true;
 							OpenItemBoxWindow(11,1);
 							break;
 					}

@@ -136,7 +136,7 @@ public class UnityAdsButton : MonoBehaviour
 
             // Uses TimeSpan parts, not totals, so Hours or Days is checked to catch spans past an
             // hour; e.g. 1h02m has Minutes 2 but Hours 1.
-            if (span.Minutes > 8 || span.Hours >= 1 || span.Days >= 1)
+            if (span.Minutes >= 8 || span.Hours >= 1 || span.Days >= 1)
             {
                 gameOverAdFlg = true;
 

@@ -56,11 +56,11 @@ public class YesNoButtonControoler : MonoBehaviour {
 			// The cost shown follows the same rule as Button1 case 1: tickets are used first, and
 			// growth points only when there are no tickets.
 			if(PlayerPrefs.GetInt("ParkGatyaTcikets")<=0){
-				text.text = "要使用成长点数[ffdd88]"+GetState.GetGatyaPoint()+"[-]\n抽取被动技能扭蛋吗？";
-				text.text+="\n\n[ffdd88]成长点数:"+PlayerPrefs.GetInt("GrowPoints")+"[-]";
+				text.text = "要使用成长点数<color=#ffdd88>"+GetState.GetGatyaPoint()+"</color>\n抽取被动技能扭蛋吗？";
+				text.text+="\n\n<color=#ffdd88>成长点数:"+PlayerPrefs.GetInt("GrowPoints")+"</color>";
 			}else{
 				text.text = "要使用被动技能扭蛋券\n抽取被动技能扭蛋吗？";
-				text.text+="\n\n[ffdd88]被动技能扭蛋券:"+PlayerPrefs.GetInt("ParkGatyaTcikets")+"[-]";
+				text.text+="\n\n<color=#ffdd88>被动技能扭蛋券:"+PlayerPrefs.GetInt("ParkGatyaTcikets")+"</color>";
 			}
 			break;
 		case 2:
