@@ -207,13 +207,13 @@ public class StatsuBuildWindow : MonoBehaviour {
         {
             doButton.enabled = true;                   
             doImages[1].GetComponent<Image>().color = setting.ButtonColor[0];          
-            doButton.GetComponentInChildren<Text>().color = setting.ButtonColor[0];
+            doButton.GetComponentInChildren<Text>().color = setting.ButtonTextColor[0];
         }
         else
         {
             doButton.enabled = false;           
             doImages[1].GetComponent<Image>().color = setting.ButtonColor[1];
-            doButton.GetComponentInChildren<Text>().color = setting.ButtonColor[1];
+            doButton.GetComponentInChildren<Text>().color = setting.ButtonTextColor[1];
         }
 
         setting.battleView.ShowGoldText();

@@ -105,6 +105,19 @@ public class BattleTests
     }
 
     [Fact]
+    public void AFirstStrikeLeftFromTheLastBattleSkipsTheEncounter()
+    {
+        Play.ReadyForBattle(charm: NoFirstStrike);
+        // As after sparing the last enemy of a battle.
+        GlobalParam.enemyFarstAttackFlg = true;
+        Play.ToMission();
+        var shown = Play.Then("wait 1", "show");
+        Assert.Equal(EventData.NPCTalkDatas0Jp[NPCData.NPCBaseDatas[EnemyDataBuilder.npcID, 15], 4].Replace("\n", "\\n"), Play.Text(shown, "TalkControoler/textWindow/text"));
+        Assert.Null(Play.Text(shown, "ButtonContooler/buttonObj/choiceButton3"));
+        Play.Until(() => GlobalParam.nowStep == GlobalParam.STEP.BATTLE, 4);
+    }
+
+    [Fact]
     public void ANonFighterIsSwappedForTheLastFighterWaiting()
     {
         // With this seed the opponent on the road is a bystander who doesn't fight, and a bandit waits behind.
@@ -142,6 +155,13 @@ public class BattleTests
         var a = Action;
         for (int i = 0; i < 30 && a.targetSprite.transform.localScale.x - a.playerTargetSprite.transform.localScale.x < 0.07f; i++) Play.Then("wait 0.0333");
         Assert.Equal("BAD", Play.Text(Play.Then("tap", "show"), "BattleView/textPlate/rankText"));
+        // Two hits count a combo; when the next ring is missed the count blinks and stays up.
+        var view = (BattleView)EngineLoop.SceneComponents(typeof(BattleView)).Single();
+        Play.Until(() => view.hitTextPlate.gameObject.activeSelf, 2);
+        Assert.Equal("2 HITS!", view.hitText.text);
+        Play.Until(() => !view.hitText.gameObject.activeSelf, 4);
+        Play.Then("wait 1.2");
+        Assert.True(view.hitTextPlate.gameObject.activeSelf && view.hitText.gameObject.activeSelf);
     }
 
     [Fact]
@@ -199,20 +219,21 @@ public class BattleTests
     [Fact]
     public void EachRageSkillTypeHasItsEffect()
     {
-        // Weapons with a heal (0), a provoke (3), a defence buff (6) and an attack buff (9).
-        foreach (int skill in new[] { 0, 3, 6, 9 })
+        // Weapons with a heal (0), a provoke (3), a defence buff (6) and an attack buff (9); a
+        // provoke takes the enemy's rage down to 0 at the least.
+        foreach ((int skill, int rage) in new[] { (0, 50), (3, 50), (3, 1), (6, 50), (9, 50) })
         {
             Play.ToBattle(charm: NoFirstStrike, weapon: "0:12:0:6:0:1:-1:-1:-1:-1:-1:-1:0:0:" + skill + ":0:1:");
             Play.Then("ButtonContooler.Button 3", "wait 4");
             GlobalParam.nowHP[0] = 10;
-            GlobalParam.nowRage[1] = 50;
+            GlobalParam.nowRage[1] = rage;
             GlobalParam.nowRage[0] = GlobalParam.maxRage[0];
             Play.Then("BattleActionControoler.DorageButton", "wait 4");
             int num = GetState.GetRageSkillNum(skill, 1, 0);
             switch (skill)
             {
                 case 0: Assert.Equal(10 + GlobalParam.maxHP[0] * num / 100, GlobalParam.nowHP[0]); break;
-                case 3: Assert.Equal(50 - GlobalParam.maxRage[0] * num / 100, GlobalParam.nowRage[1]); break;
+                case 3: Assert.Equal(Math.Max(0, rage - GlobalParam.maxRage[0] * num / 100), GlobalParam.nowRage[1]); break;
                 case 6: Assert.Equal((num, ParkData.RageSkillDatas[skill, 4]), (GlobalParam.DEFUP[0, 0], GlobalParam.DEFUP[0, 1])); break;
                 case 9: Assert.Equal((num, ParkData.RageSkillDatas[skill, 4]), (GlobalParam.ATKUP[0, 0], GlobalParam.ATKUP[0, 1])); break;
             }

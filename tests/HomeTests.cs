@@ -113,6 +113,8 @@ public class HomeTests
         Play.DrawPerk();
         Assert.Equal(0, PlayerPrefs.GetInt("ParkGatyaTcikets"));
         int[] park = GetState.GetParkData(0);
+        // A slot never saved holds no perk.
+        PlayerPrefs.DeleteKey("EquipPark2");
         Play.Then("HomeControoler.OpenStatsuWindow", "ShowStatsu.ParkButton 0", "ParkPlate#0.Button");
         Assert.Equal(0, PlayerPrefs.GetInt("EquipPark0"));
         Assert.False(GlobalParam.windowOpenFlg[1]);
@@ -132,6 +134,8 @@ public class HomeTests
     public void TrainingCostsGoldAndStopsAtTheCaps()
     {
         Play.ToHome();
+        var setting = (SettingManerger)EngineLoop.ActiveComponents(typeof(SettingManerger)).Single();
+        setting.ButtonTextColor[1] = new Color(1, 1, 1, 1);
         var shown = Play.Then("HomeControoler.OpenStatsuBuildWindow", "wait 1", "ButtonContooler.Button 1", "wait 1.1",
             "StatsuBuildWindow.AddParamButton 0", "StatsuBuildWindow.AddParamButton 0", "show");
         Assert.Equal("280", Play.Text(shown, "StatsuBuildWindow/stastuWindow/needLevelUpGoldText"));
@@ -141,6 +145,7 @@ public class HomeTests
         Play.Then("ButtonContooler.Button 1", "wait 1.1", "StatsuBuildWindow.AddParamButton 1");
         var window = (StatsuBuildWindow)EngineLoop.ActiveComponents(typeof(StatsuBuildWindow)).Single();
         Assert.False(window.doButton.enabled);
+        Assert.Equal(setting.ButtonTextColor[1], window.doButton.GetComponentInChildren<UnityEngine.UI.Text>().color);
         Assert.False(window.plassButton[0].enabled);
         PlayerPrefs.SetInt("PlayerParam2_0", 100);
         Play.Then("HomeControoler.CloseStatsuBuildWindow", "ButtonContooler.Button 1", "wait 1.1");
@@ -226,6 +231,9 @@ public class HomeTests
         Assert.Contains(Play.Then("SettingWindow.GameWebJumpButon"), l => l.StartsWith("[OpenURL] "));
         Assert.Contains("[scene] Home", Play.Then("SettingWindow.EnglishButton", "wait 0.1"));
         Assert.Equal((1, 1), (PlayerPrefs.GetInt("LangageFlg"), GlobalParam.langage));
+        // The tutorial has its own lines in every language.
+        PlayerPrefs.SetInt("TrainingTyutorealFlg1", 0);
+        Assert.Equal("这里是王都格雷诺斯\\n也就是你活动的据点", Play.Text(Play.Then("HomeControoler.OpenSettingWindow", "SettingWindow.EnglishButton", "wait 1.2", "show"), "TyutorealControoler/textWindow/TextLabel"));
     }
 
     [Fact]

@@ -119,6 +119,18 @@ public class RuleTests
         // An equip list keeps to its weapon kinds: list 1 has no two-handed weapons.
         GlobalParam.weaponObjID[1] = 0;
         Assert.All(Enumerable.Range(0, 200).Select(_ => GetDoropItem.DropItemCheck(0, 0, 0, 1)), id => Assert.InRange(ItemData.ItemDatas[id, 16], 0, 3));
+        // Later battles of the same mission draw from lists built for their own battle count.
+        GlobalParam.missionID = 0;
+        for (int i = 0; i < 200; i++) GetDoropNormalItem.DropNormalItemCheck(0, 0);
+        GlobalParam.battleCount = 10;
+        GetDoropItem.DropItemCheck(0, 0, 0, -1);
+        for (int i = 0; i < 200; i++) GetDoropNormalItem.DropNormalItemCheck(0, 0);
+        var weaponList = GetDoropItem.dropItemDataList0.Select(d => d.ID).ToList();
+        var materialList = GetDoropNormalItem.dropMaterialDataList0.Select(d => d.ID).ToList();
+        GetDoropItem.BuildList(0, 0, -1);
+        GetDoropNormalItem.MaterialBuildList(0);
+        Assert.Equal(GetDoropItem.dropItemDataList0.Select(d => d.ID), weaponList);
+        Assert.Equal(GetDoropNormalItem.dropMaterialDataList0.Select(d => d.ID), materialList);
     }
 
     [Fact]
@@ -141,5 +153,9 @@ public class RuleTests
         int last = GetState.NPCHaveItemDataList.Count - 1;
         Play.Then("ItemIcon#" + last + ".Butto");
         Assert.Equal(1, GlobalParam.getCheckItems[last]);
+        // Select-all ticks nothing past the limit, and pressed again it unticks everything.
+        Play.Then("itemWindowControoler.AllItemCheck", "itemWindowControoler.AllItemCheck");
+        Assert.Equal(0, GlobalParam.getCheckItemsCount);
+        Assert.All(GlobalParam.getCheckItems, t => Assert.Equal(0, t));
     }
 }
