@@ -147,8 +147,7 @@ public class BattleActionControoler : MonoBehaviour
 	}
 
 	Vector3 GetDefaltScals(int type){
-		Vector3 tmp = new Vector3(0,0, 0);
-		tmp = new Vector3(0.32f,0.32f, 0.32f); 
+		Vector3 tmp = new Vector3(0.32f,0.32f, 0.32f); 
 
 		// weight / 35 × 0.25 is subtracted from the base scale of 0.32. For example, weight 35
 		// gives 0.32 − 0.25 = 0.07. The ability percentage then enlarges it, so +20% gives 0.084.
@@ -200,7 +199,7 @@ public class BattleActionControoler : MonoBehaviour
 			}
 			int weight = GlobalParam.weight[ 0 ] + weightration;
 			weight += weight *GlobalParam.unitAbrty[0,19] / 100;
-			baseTargetSpeed = (float)2.4f;
+			baseTargetSpeed = 2.4f;
 			if(baseTargetSpeed < 0.05f){
 				baseTargetSpeed = 0.05f;
 			}
@@ -1187,7 +1186,7 @@ public class BattleActionControoler : MonoBehaviour
 					}
 				}
 			}
-			setting.battleView.HPBar[2].value = (float)GlobalParam.nowHP[0];
+			setting.battleView.HPBar[2].value = GlobalParam.nowHP[0];
 		}else{//受けるダメージ計算、NPC
 
 			//出血ダメージ以外は命中度で補正
@@ -1235,7 +1234,7 @@ public class BattleActionControoler : MonoBehaviour
 			}
 
 			SetAttackRageNum(0,damage);
-			setting.battleView.HPBar[3].value = (float)GlobalParam.nowHP[1];
+			setting.battleView.HPBar[3].value = GlobalParam.nowHP[1];
 		}
 
 		setting.battleView.ShowEff(damage, type, playerFlg, criticalFlg);

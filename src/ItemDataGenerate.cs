@@ -96,11 +96,11 @@ public class ItemDataGenerate : MonoBehaviour {
 				GetItemData[i+1] = ItemData.ItemDatas[itemBaseID,i*2+1];
 			}else{
 				//アイテムの基本値+BONヌスで抽選範囲を決必要あり
-				int maxBase = ItemData.ItemDatas[itemBaseID,i*2+1]+(int)(ItemData.ItemDatas[itemBaseID,i*2+2]*(float)(AreaState/20.0f));
+				int maxBase = ItemData.ItemDatas[itemBaseID,i*2+1]+(int)(ItemData.ItemDatas[itemBaseID,i*2+2]*(AreaState/20.0f));
 				// The maximum uses the full rarity and the minimum uses rarity-1, so higher rarity
 				// shifts both bounds upward; the maximum itself is excluded by Random.Range.
 				maxBase = maxBase + (int)((maxBase * ItemData.ItemDatas[itemBaseID,22])/100.0f*rearty);
-				int minBase = ItemData.ItemDatas[itemBaseID,i*2+1]+(int)(ItemData.ItemDatas[itemBaseID,i*2+2]*(float)(AreaState/20.0f));
+				int minBase = ItemData.ItemDatas[itemBaseID,i*2+1]+(int)(ItemData.ItemDatas[itemBaseID,i*2+2]*(AreaState/20.0f));
 				minBase = minBase + (int)((minBase *ItemData.ItemDatas[itemBaseID,22])/100.0f*(rearty-1));
 				
 				int iTemp = UnityEngine.Random.Range(minBase, maxBase);

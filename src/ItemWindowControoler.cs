@@ -371,7 +371,6 @@ public class itemWindowControoler : MonoBehaviour {
 			AllCheckFlg = false;
 			for (int i = 0; i < GetState.NPCHaveItemDataList.Count; i++) {
 				if (GlobalParam.getCheckItems [i] == 1) {
-					int tmpID = GetState.NPCHaveItemDataList [i].ID;
 					bool resul=true;
 					if (GetState.NPCHaveItemDataList [i].ID == -1) {
 						if (GetState.NPCHaveItemDataList [i].ATK == 10000 || GetState.NPCHaveItemDataList [i].ATK == 44)resul = false;
@@ -386,7 +385,6 @@ public class itemWindowControoler : MonoBehaviour {
 			AllCheckFlg = true;
 			for (int i = 0; i < GetState.NPCHaveItemDataList.Count; i++) {
 				if (GlobalParam.getCheckItems [i] == 0) {
-					int tmpID = GetState.NPCHaveItemDataList [i].ID;
 					bool resul=true;
 					if (GetState.NPCHaveItemDataList [i].ID == -1) {
 						if (GetState.NPCHaveItemDataList [i].ATK == 10000 || GetState.NPCHaveItemDataList [i].ATK == 44)resul = false;

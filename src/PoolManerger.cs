@@ -46,8 +46,7 @@ public class PoolManerger : MonoBehaviour {
 	}
 	//エフェクトの生成
 	public GameObject InstangeObj3(Vector3 vec,Quaternion rotate){
-		GameObject obj = InstanceEffObj(instanceObj3,poolObj3,vec,rotate);
-		return obj;
+		return InstanceEffObj(instanceObj3,poolObj3,vec,rotate);
 
 	}
 
