@@ -20,9 +20,9 @@ public class AdMoviewWindow : MonoBehaviour {
 			long oldTime = System.Convert.ToInt64 (timeString);
 			// Ticks are 100 ns, so dividing by 10,000,000 gives seconds and by 60 gives minutes;
 			// 60*24*3 = 4320 minutes is three days.
-			long tmpNowTime = ((System.DateTime.Now.Ticks - oldTime)) / 10000000 / 60;
+			long timeElapsedMinutes = ((System.DateTime.Now.Ticks - oldTime)) / 10000000 / 60;
 
-			if (tmpNowTime >= 60 * 24 * 3) {
+			if (timeElapsedMinutes >= 60 * 24 * 3) {
 				shearButton.SetActive (true);
 			} else {
 				shearButton.SetActive (false);

@@ -194,14 +194,14 @@ public class ButtonContooler : MonoBehaviour {
 
         if (PlayerPrefs.HasKey("ParamResetTime"))
         {
-            string buf = PlayerPrefs.GetString("ParamResetTime");
+            string timeString = PlayerPrefs.GetString("ParamResetTime");
             // Convert.ToInt64 throws if the stored string isn't a number.
-            long tb = System.Convert.ToInt64(buf);
+            long oldTime = System.Convert.ToInt64(timeString);
             // Ticks to whole minutes, e.g. 3 days = 2,592,000,000,000 ticks / 10,000,000 / 60 =
             // 4320.
-            long nowtb = (DateTime.Now.Ticks - tb) / System.TimeSpan.TicksPerSecond / 60;
+            long timeElapsedMinutes = (DateTime.Now.Ticks - oldTime) / System.TimeSpan.TicksPerSecond / 60;
 
-            if (nowtb >= 4320f)
+            if (timeElapsedMinutes >= 4320f)
             {
                 tmpFlg = true;
             }

@@ -162,13 +162,13 @@ public class HomeControoler : MonoBehaviour {
 
 	void CheckRoginBunas(){
 		if (PlayerPrefs.HasKey ("GetLoginBunasTime")) {
-			string temp = PlayerPrefs.GetString("GetLoginBunasTime");
-			long timeElapsedTicks1 = System.Convert.ToInt64(temp);
-			long timeElapsedTicks2 = System.DateTime.Now.Ticks - timeElapsedTicks1;
+			string timeString = PlayerPrefs.GetString("GetLoginBunasTime");
+			long oldTime = System.Convert.ToInt64(timeString);
+			long timeElapsedTicks = System.DateTime.Now.Ticks - oldTime;
 			// Ticks are converted to whole minutes. 24*60 means a full 24 hours since the last
 			// claim, not a calendar-day change. Setting the device clock back makes the elapsed
 			// time negative, so no bonus is given.
-			long timeElapsedMinutes = timeElapsedTicks2 / System.TimeSpan.TicksPerSecond/60;
+			long timeElapsedMinutes = timeElapsedTicks / System.TimeSpan.TicksPerSecond/60;
 			
 			if(timeElapsedMinutes>=24*60){
 				GetLoginBunas();

@@ -371,13 +371,13 @@ public class itemWindowControoler : MonoBehaviour {
 			AllCheckFlg = false;
 			for (int i = 0; i < GetState.NPCHaveItemDataList.Count; i++) {
 				if (GlobalParam.getCheckItems [i] == 1) {
-					bool resul=true;
+					bool jokenFlg=true;
 					if (GetState.NPCHaveItemDataList [i].ID == -1) {
-						if (GetState.NPCHaveItemDataList [i].ATK == 10000 || GetState.NPCHaveItemDataList [i].ATK == 44)resul = false;
+						if (GetState.NPCHaveItemDataList [i].ATK == 10000 || GetState.NPCHaveItemDataList [i].ATK == 44)jokenFlg = false;
 					}
 					// Unticking frees bag room, so it needs none.
 					GlobalParam.getCheckItems [i] = 0;
-					if (resul == true)GlobalParam.getCheckItemsCount -= 1;
+					if (jokenFlg == true)GlobalParam.getCheckItemsCount -= 1;
 					result = true;
 				}
 			}
@@ -385,16 +385,16 @@ public class itemWindowControoler : MonoBehaviour {
 			AllCheckFlg = true;
 			for (int i = 0; i < GetState.NPCHaveItemDataList.Count; i++) {
 				if (GlobalParam.getCheckItems [i] == 0) {
-					bool resul=true;
+					bool jokenFlg=true;
 					if (GetState.NPCHaveItemDataList [i].ID == -1) {
-						if (GetState.NPCHaveItemDataList [i].ATK == 10000 || GetState.NPCHaveItemDataList [i].ATK == 44)resul = false;
+						if (GetState.NPCHaveItemDataList [i].ATK == 10000 || GetState.NPCHaveItemDataList [i].ATK == 44)jokenFlg = false;
 					}
 					// A normal item is ticked only while the bag count plus the items already
 					// ticked stays below the bag limit. With 18 of 20 held, only two more are
 					// ticked.
-					if (GlobalParam.itemHaveNum + GlobalParam.getCheckItemsCount < GlobalParam.maxHaveItemNum||resul==false) {
+					if (GlobalParam.itemHaveNum + GlobalParam.getCheckItemsCount < GlobalParam.maxHaveItemNum||jokenFlg==false) {
 						GlobalParam.getCheckItems [i] = 1;
-						if (resul == true)GlobalParam.getCheckItemsCount += 1;
+						if (jokenFlg == true)GlobalParam.getCheckItemsCount += 1;
 						result = true;
 					}
 				}

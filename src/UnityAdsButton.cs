@@ -165,10 +165,10 @@ public class UnityAdsButton : MonoBehaviour
 
             // The stored value is DateTime ticks as text; a value that is not a number throws
             // here.
-            long num = System.Convert.ToInt64(timestring);
+            long oldTime = System.Convert.ToInt64(timestring);
 
             // Ticks are 100 ns, so 10,000,000 * 60 ticks make one minute.
-            long dTime = (System.DateTime.Now.Ticks - num) / (10000000 * 60); ;
+            long dTime = (System.DateTime.Now.Ticks - oldTime) / (10000000 * 60); ;
 
             // 4320 minutes is 72 hours.
             if (dTime >= 4320)
