@@ -86,7 +86,7 @@ public class BattleControoler : MonoBehaviour {
             }
             else
             {
-                GlobalParam.nextStep = GlobalParam.STEP.EVENT;//battle
+                GlobalParam.nextStep = GlobalParam.STEP.EVENT;
             }
             BattleDataFlgReset();
             GetState.GetPlayerStatsu();
@@ -158,7 +158,7 @@ public class BattleControoler : MonoBehaviour {
         }
         else
         {
-            GlobalParam.nextStep = GlobalParam.STEP.EVENT;//battle
+            GlobalParam.nextStep = GlobalParam.STEP.EVENT;
         }
         GetBattleData();
         BuildNPCObj();
@@ -247,7 +247,7 @@ public class BattleControoler : MonoBehaviour {
             switch (GlobalParam.nowStep)
             {
                 case GlobalParam.STEP.EVENT:
-                    if (setting.playerObj.transform.position.y > setting.battleActionControoler.defaltPlayerObjPos.y + 0.005f)//play
+                    if (setting.playerObj.transform.position.y > setting.battleActionControoler.defaltPlayerObjPos.y + 0.005f)
                     {
                         setting.playerObj.transform.position = new Vector3(setting.playerObj.transform.position.x, setting.battleActionControoler.defaltPlayerObjPos.y, setting.playerObj.transform.position.z);
                     }
@@ -292,7 +292,7 @@ public class BattleControoler : MonoBehaviour {
                         setting.battleView.ShowRageBar(GlobalParam.doRageUnitIndex);//rage
                     }
                     break;
-                case GlobalParam.STEP.DORAGE://rage  nextstep
+                case GlobalParam.STEP.DORAGE:
                     break;
                 case GlobalParam.STEP.BATTLEEND:
                     if (!battleEndFlg[0])
@@ -436,7 +436,7 @@ public class BattleControoler : MonoBehaviour {
                     }
                     // During an opponent swap nextStep is set to NONE, so nowStep also ends as
                     // NONE. SwichEnd, run after the fade, then sets BATTLESTANDBY directly.
-                    if (GlobalParam.NPCSwichFlg)//torejyar
+                    if (GlobalParam.NPCSwichFlg)
                     {
                         BuildNPCSwichData();
                         setting.blackFeed.gameObject.SetActive(true);
@@ -960,9 +960,9 @@ public class BattleControoler : MonoBehaviour {
 
     void BuildNPCSwichData()
     {
-        // Copies ten slots of TmpItemData to TmpNPCSwichData and deletes any stale copy first, so
-        // that empty slots stay empty.
-        for (int i = 0; i < 10; i++)
+        // Copies the NPC's item slots of TmpItemData to TmpNPCSwichData and deletes any stale copy
+        // first, so that empty slots stay empty.
+        for (int i = 0; i < GlobalParam.maxNPCItemDataNum; i++)
         {
             PlayerPrefs.DeleteKey("TmpNPCSwichData" + i);
             if (PlayerPrefs.HasKey("TmpItemData" + i))
