@@ -495,16 +495,16 @@ public class BattleView : MonoBehaviour
                         Destroy(obj1, 2.0f);
                     }
                 }
-                    if (playerFlg)
-                    {
-                        targetPos = new Vector3(targetPos.x + 0.25f, targetPos.y, targetPos.z + 0.25f);
-                    }
-                    else
-                    {
-                        targetPos = new Vector3(targetPos.x - 0.25f, targetPos.y, targetPos.z);
-                    }
-                    GameObject obj2 = Instantiate(healEff,targetPos, bloodEff.transform.rotation);
-                    Destroy(obj2, 2.0f);
+                if (playerFlg)
+                {
+                    targetPos = new Vector3(targetPos.x + 0.25f, targetPos.y, targetPos.z + 0.25f);
+                }
+                else
+                {
+                    targetPos = new Vector3(targetPos.x - 0.25f, targetPos.y, targetPos.z);
+                }
+                GameObject obj2 = Instantiate(healEff,targetPos, bloodEff.transform.rotation);
+                Destroy(obj2, 2.0f);
                 break;
         }
     }
