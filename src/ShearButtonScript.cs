@@ -44,8 +44,6 @@ public class ShearButtonScript : MonoBehaviour
 
             yield return new WaitForEndOfFrame();
 
-            var captureName = string.Empty;
-
             if (GlobalParam.langage == 0)
             {
 
@@ -55,7 +53,6 @@ public class ShearButtonScript : MonoBehaviour
             else
             {
 
-                Texture2D postImage = new Texture2D(0, 0);
                 AndroidSocialGate.StartShareIntent("Share", postTextEn, "twi");
             }
 
@@ -100,8 +97,6 @@ public class ShearButtonScript : MonoBehaviour
             Application.CaptureScreenshot("image.png");
             yield return new WaitForEndOfFrame();
 
-            var captureName = string.Empty;
-
             if (GlobalParam.langage == 0)
             {
 
@@ -111,7 +106,6 @@ public class ShearButtonScript : MonoBehaviour
             else
             {
 
-                Texture2D postImage = new Texture2D(0, 0);
                 AndroidSocialGate.StartShareIntent("Share", postTextEn, "twi");
             }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine components and assets (Camera, Light, Animator, AudioSource, particles,
-// renderers, Rigidbody, Sprite, Material, Texture2D). No renderer or audio device is here: each keeps
+// renderers, Rigidbody, Sprite, Material). No renderer or audio device is here: each keeps
 // the values set on it.
 using System.Collections.Generic;
 
@@ -54,5 +54,4 @@ namespace UnityEngine
 
     public class Sprite : Object { public Bounds bounds = new Bounds(Vector3.zero, new Vector3(1, 1, 0)); }
     public class Material : Object { }
-    public class Texture2D : Object { public Texture2D(int width, int height) { } }
 }
