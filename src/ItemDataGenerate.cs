@@ -4,7 +4,6 @@ public class ItemDataGenerate : MonoBehaviour {
 
 	public static int ItemGenerate(int itemBaseID,int rearty,bool GetFlg, int dataIndex){
 		
-		float rate = 0.3f;
 		int[] GetItemData = new int[17];
 
 		int AreaState = 0;
@@ -118,7 +117,6 @@ public class ItemDataGenerate : MonoBehaviour {
 
 		//付加特性を抽選してセットする処理
 		int[,] getAbirity = CheckAbirity(itemBaseID,rearty);
-		int maxAbirty = 0;
 		for(int i = 0; i < 3 ; i++){
 			if(getAbirity[i,0] != -1){
 				GetItemData[i*2+6] = getAbirity[i,0];

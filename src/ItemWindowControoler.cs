@@ -477,13 +477,10 @@ public class itemWindowControoler : MonoBehaviour {
 			AllItemGet ();
 		} else {
 			ItemIcon[] ItemIcons = gridObj.GetComponentsInChildren<ItemIcon> ();
-			int indexCount = 0;
 			if (AllCheckFlg == true) {
 				AllCheckFlg = false;
 				foreach (ItemIcon i in ItemIcons) {
 					if (GlobalParam.getCheckItems [i.itemIndex] == 1) {
-						int tmpID = GetState.haveItemDataList [i.itemIndex].ID;
-						if (tmpID == -1)tmpID = GetState.haveItemDataList [i.itemIndex].ATK;
 						// Protected items and items showing the equip mark are never ticked or
 						// unticked by select-all.
 						if (PlayerPrefs.GetInt ("ProtectionItem" + GetState.haveItemDataList[i.itemIndex].itemIndex) != 1&&i.quipeMark.activeSelf==false) {
@@ -496,8 +493,6 @@ public class itemWindowControoler : MonoBehaviour {
 				AllCheckFlg = true;
 				foreach (ItemIcon i in ItemIcons) {
 					if (GlobalParam.getCheckItems [i.itemIndex] == 0) {
-						int tmpID = GetState.haveItemDataList [i.itemIndex].ID;
-						if (tmpID == -1)tmpID = GetState.haveItemDataList [i.itemIndex].ATK;
 						if (PlayerPrefs.GetInt ("ProtectionItem" + GetState.haveItemDataList[i.itemIndex].itemIndex) != 1&&i.quipeMark.activeSelf==false) {
 							GlobalParam.getCheckItems [i.itemIndex] = 1;
 							i.checkIcon.SetActive (true);

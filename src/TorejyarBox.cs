@@ -49,7 +49,6 @@ public class TorejyarBox : MonoBehaviour
 
         int itemItemID = -1;
         int itemReartyType = -1;
-        int equipID = -1;
 
         int randomNum = Random.Range(0, 10);
 
