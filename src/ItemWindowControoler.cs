@@ -563,7 +563,7 @@ public class itemWindowControoler : MonoBehaviour {
 	public void ItemRemoveDo(){
 		//捨てますか？
 		setting.yesNoButtonControoler.gameObject.SetActive(true);
-		setting.yesNoButtonControoler.ShowYesNoWindow(4,-1,-1);
+		setting.yesNoButtonControoler.ShowYesNoWindow((int)GameParam.YES_NO_KIND.ITEM_REMOVE,-1,-1);
 	}
 
 }

@@ -197,8 +197,8 @@ public class SpecialItemPlate : MonoBehaviour
             else
             {
 
-                // Arrart 0 is shown when no space was found.
-                setting.battleView.ShowArrart(0);
+                // The bag-full alert is shown when no space was found.
+                setting.battleView.ShowArrart((int)GameParam.ARRART.ITEM_BOX_BUY);
             }
         }
     }

@@ -204,7 +204,7 @@ public class YesNoButtonControoler : MonoBehaviour {
 			setting.soundController.SoundPlay(1);
 			setting.ItemWindowControoler.ItemRemoveButton();
 			// Clears the layer-2 lock that the discard flow holds.
-			GlobalParam.windowOpenFlg[2]=false;
+			GlobalParam.windowOpenFlg[(int)GameParam.RAIN_WINDOW.YES_NO]=false;
 			this.gameObject.SetActive(false);
 
 			break;
@@ -285,7 +285,7 @@ public class YesNoButtonControoler : MonoBehaviour {
 		case 4:
 			setting.soundController.SoundPlay(2);
 			this.gameObject.SetActive(false);
-			GlobalParam.windowOpenFlg[2]=false;
+			GlobalParam.windowOpenFlg[(int)GameParam.RAIN_WINDOW.YES_NO]=false;
 			setting.ItemWindowControoler.gameObject.SetActive(true);
 				break;
 		case 5:
