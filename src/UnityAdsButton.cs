@@ -168,10 +168,10 @@ public class UnityAdsButton : MonoBehaviour
             long oldTime = System.Convert.ToInt64(timestring);
 
             // Ticks are 100 ns, so 10,000,000 * 60 ticks make one minute.
-            long dTime = (System.DateTime.Now.Ticks - oldTime) / (10000000 * 60); ;
+            long timeElapsedMinutes = (System.DateTime.Now.Ticks - oldTime) / (10000000 * 60);
 
             // 4320 minutes is 72 hours.
-            if (dTime >= 4320)
+            if (timeElapsedMinutes >= 4320)
             {
                 gameOverAdFlg = true;
 
