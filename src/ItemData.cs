@@ -836,12 +836,12 @@ public class ItemData : MonoBehaviour {
 		{4,	5,	6,	7,	8,	9,	-1,	-1}
 	};
 	/// <summary>
-	/// Special point shop: normal item id, price, CleaerCount needed, weight out of 1000.
+	/// Special point shop's timed sale: normal item id, price, CleaerCount needed, weight out of
+	/// 1000 (the weights add to 1000). Id 0 marks an empty slot and 44 is slot 0's fixed ticket, so
+	/// neither is drawn.
 	/// </summary>
 	public static int[,] SaleItemData = new int[,] {
-		{44,	30,	0,	160},
-		{0,	5,	0,	150},
-		{1,	10,	0,	120},
+		{1,	10,	0,	430},
 		{2,	20,	3,	80},
 		{10,	8,	0,	100},
 		{36,	20,	0,	100},
